@@ -1,0 +1,19 @@
+using System;
+
+[System.Serializable]
+public class Area
+{
+	public string id;
+	public Keys[] keys;
+}
+
+[System.Serializable]
+public class Keys
+{
+	public string grid;
+	public string code;
+	/// <summary>
+	/// An int, unlike grid and code, which are strings.
+	/// </summary>
+	public int direction;
+}
