@@ -17,3 +17,18 @@ public class Keys
 	/// </summary>
 	public int direction;
 }
+
+[System.Serializable]
+public class AreaList
+{
+	public Area[] list;
+}
+
+/// <summary>
+/// The {"keys":[...]} shape that an area row's keys column holds.
+/// </summary>
+[System.Serializable]
+public class KeyList
+{
+	public Keys[] keys;
+}

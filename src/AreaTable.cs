@@ -260,6 +260,23 @@ public class AreaTable : AbstractDbTable<AreaData> {
     }
     #endregion
 
+    /// <summary>
+    /// The town marked current, or null when none is.
+    /// </summary>
+    public AreaData SelectFromCurrentArea()
+    {
+        List<AreaData> list = Select("SELECT * FROM " + TableName + " WHERE " + COL_CURRENT + " = @p0 ORDER BY id;", DbDefine.DB_VALUE_TRUE);
+        return list.Count == 0 ? null : list[0];
+    }
+
+    /// <summary>
+    /// Every saved copy of one master town.
+    /// </summary>
+    public List<AreaData> selectFromAreaCode(string code)
+    {
+        return Select("SELECT * FROM " + TableName + " WHERE " + COL_CODE + " = @p0 ORDER BY id;", code);
+    }
+
     #region PutData
     /// <summary>
     /// Builds an AreaData from one result row by the same column names the writers use; the Get

@@ -11,3 +11,9 @@ public class Decorate
 	public double coin;
 	public int cost;
 }
+
+[System.Serializable]
+public class DecorateList
+{
+	public Decorate[] list;
+}

@@ -18,3 +18,9 @@ public class LimitSkill
 
 	public Locks[] locks;
 }
+
+[System.Serializable]
+public class LimitSkillList
+{
+	public LimitSkill[] list;
+}

@@ -12,3 +12,9 @@ public class Special
 	/// </summary>
 	public Locks[] locks;
 }
+
+[System.Serializable]
+public class SpecialList
+{
+	public Special[] list;
+}

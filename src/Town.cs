@@ -16,3 +16,9 @@ public class Town
 	public Locks[] locks;
 	public Pigg[] pigg;
 }
+
+[System.Serializable]
+public class TownList
+{
+	public Town[] list;
+}

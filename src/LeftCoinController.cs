@@ -1,0 +1,9 @@
+/*
+ * Grants and shows the coin earned while the app was away.
+ */
+using UnityEngine;
+
+public class LeftCoinController : MonoBehaviour
+{
+	public void ShowDialog() { }
+}

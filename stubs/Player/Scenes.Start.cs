@@ -1,0 +1,30 @@
+// Scene Start: the managers that live for the whole run (kept by DontDestroyOnLoad).
+using UnityEngine;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        static void Start()
+        {
+            Add<GameScreen>("GameScreen");
+            Add<DBController>("DBController");
+            Add<PointController>("PointController");
+            var audio = Add<AudioPlayer>("AudioPlayer");
+            audio.bgmPlayer = Obj("AudioPlayer/BgmPlayer");
+            audio.sePlayer = Obj("AudioPlayer/SePlayer");
+            audio.bgmPlayer.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/bgm");
+            audio.sePlayer.AddComponent<AudioSource>();
+            audio.tapCoinClip = Resources.Load<AudioClip>("Sounds/tap_coin");
+            audio.compTownClip = Resources.Load<AudioClip>("Sounds/comp_town");
+            audio.levelUpClip = Resources.Load<AudioClip>("Sounds/level_up");
+            Obj("LoadingCanvas/AdLoading/Percent");
+            Obj("LoadingCanvas/TipsLoading/Percent");
+            Obj("LoadingCanvas/TipsLoading/Tips/Text");
+            Obj("LoadingCanvas/SmartPassLoading/Tips/Text");
+            Add<LoadingController>("LoadingController");
+            Add<BannerAdLoader>("BannerAdLoader");
+            Add<AndroidBackkeyController>("AndroidBackkeyController");
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Player;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class HostTests
+    {
+        [Fact]
+        public void StartsAtSceneStartAndAnswersCommands()
+        {
+            using (var h = new Harness().Start())
+            {
+                Assert.Equal("Start", Runtime.ActiveScene);
+                h.Do("wait 1", "show LoadingCanvas", "quit");
+                Assert.Contains("TipsLoading [off]", h.Log.ToString());
+                Assert.True(h.Host.Quit);
+                Assert.Empty(Runtime.Errors);
+            }
+        }
+    }
+}
