@@ -16,6 +16,10 @@ namespace Player
             switch (name)
             {
                 case "Start": Start(); break;
+                case "Tutorial": Tutorial(); break;
+                case "Main": Main(); break;
+                case "TownList": TownList(); break;
+                case "Setting": Setting(); break;
                 default: Debug.LogError("Scene '" + name + "' is not in the scene table"); break;
             }
             made = null;

@@ -1,0 +1,12 @@
+// Scene Main.
+using UnityEngine;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        static void Main()
+        {
+        }
+    }
+}

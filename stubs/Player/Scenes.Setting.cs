@@ -1,0 +1,12 @@
+// Scene Setting.
+using UnityEngine;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        static void Setting()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Scene TownList.
+using UnityEngine;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        static void TownList()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Scene Tutorial.
+using UnityEngine;
+
+namespace Player
+{
+    public static partial class Scenes
+    {
+        static void Tutorial()
+        {
+        }
+    }
+}
