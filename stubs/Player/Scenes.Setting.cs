@@ -5,7 +5,7 @@ namespace Player
 {
     public static partial class Scenes
     {
-        static void Setting()
+        static void SettingScene()
         {
         }
     }

@@ -5,7 +5,7 @@ namespace Player
 {
     public static partial class Scenes
     {
-        static void Start()
+        static void StartScene()
         {
             Add<GameScreen>("GameScreen");
             Add<DBController>("DBController");

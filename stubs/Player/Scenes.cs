@@ -15,11 +15,11 @@ namespace Player
             made = new System.Collections.Generic.List<GameObject>();
             switch (name)
             {
-                case "Start": Start(); break;
-                case "Tutorial": Tutorial(); break;
-                case "Main": Main(); break;
-                case "TownList": TownList(); break;
-                case "Setting": Setting(); break;
+                case "Start": StartScene(); break;
+                case "Tutorial": TutorialScene(); break;
+                case "Main": MainScene(); break;
+                case "TownList": TownListScene(); break;
+                case "Setting": SettingScene(); break;
                 default: Debug.LogError("Scene '" + name + "' is not in the scene table"); break;
             }
             made = null;
