@@ -18,8 +18,25 @@ namespace Tests
 
         public Harness() { Host = new Host(Log); }
 
-        /// <summary>Starts (or restarts) the game on this harness's save folder.</summary>
-        public Harness Start() { Host.Start(Data); return this; }
+        /// <summary>Starts (or restarts) the game on this harness's save folder, as a new process would.</summary>
+        public Harness Start()
+        {
+            VitalMonitor.isInitialLoad = true;
+            PiggController.MoveStart();
+            Host.Start(Data);
+            return this;
+        }
+
+        /// <summary>Starts on a save whose tutorial is cleared and runs until Main is open.</summary>
+        public Harness StartMain()
+        {
+            Runtime.DataPath = Data;
+            UserDataRepository.GetInstance().SetTutorialCleared(true);
+            Start();
+            for (int i = 0; i < 300 && Runtime.ActiveScene != "Main"; i++) Runtime.Step();
+            if (Runtime.ActiveScene != "Main") { UnityEngine.SceneManagement.SceneManager.LoadScene("Main"); Runtime.Step(); }
+            return this;
+        }
 
         public Harness Do(params string[] lines) { foreach (var l in lines) Host.Execute(l); return this; }
 
