@@ -30,6 +30,7 @@ namespace Tests
         /// <summary>Starts on a save whose tutorial is cleared and runs until Main is open.</summary>
         public Harness StartMain()
         {
+            Runtime.Reset();
             Runtime.DataPath = Data;
             UserDataRepository.GetInstance().SetTutorialCleared(true);
             Start();
