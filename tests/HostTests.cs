@@ -13,7 +13,8 @@ namespace Tests
             using (var h = new Harness().Start())
             {
                 Assert.Equal("Start", Runtime.ActiveScene);
-                h.Do("wait 1", "show LoadingCanvas", "quit");
+                h.Do("wait 1", "call AudioPlayer AudioPlayer.SetEnabledBgm 1", "show LoadingCanvas", "quit");
+                Assert.True(GameObject.Find("AudioPlayer/BgmPlayer").GetComponent<AudioSource>().isPlaying);
                 Assert.Contains("TipsLoading [off]", h.Log.ToString());
                 Assert.True(h.Host.Quit);
                 Assert.Empty(Runtime.Errors);
