@@ -50,14 +50,6 @@ public abstract class AbstractDbTable<T> where T : AbstractData
 		mDb.ExecuteNonQuery("DELETE FROM " + TableName + " WHERE id = @p0;", id);
 	}
 
-	/// <summary>
-	/// Doubles single quotes so a value can sit inside a SQL literal.
-	/// </summary>
-	protected static string EscapeSql(string value)
-	{
-		return value == null ? null : value.Replace("'", "''");
-	}
-
 	protected static int GetIntValue(DataRow row, string column)
 	{
 		object value = row[column];

@@ -3,7 +3,6 @@
  * bundled file from streamingAssetsPath when asked to or when there is none yet. Queries come back
  * as a DataTable; any SQLite error comes out as a SqliteException.
  */
-using System.Collections.Generic;
 using System.IO;
 using Microsoft.Data.Sqlite;
 using UnityEngine;
@@ -16,7 +15,6 @@ public class SqliteDatabase
 	{
 		mPath = Path.Combine(Application.persistentDataPath, dbName);
 		if (isCopy || !File.Exists(mPath)) {
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.Copy(Path.Combine(Application.streamingAssetsPath, dbName), mPath, true);
 		}
 	}
