@@ -1,12 +1,15 @@
 /*
- * One sound SoundManager can play: its short name, clip and loop range; and a named group of them,
- * the first being the group's main (BGM) entry.
+ * One sound SoundManager can play: its short name, clip and loop range; and a named group of them
+ * (an asset, or built by SoundManager from the SoundDefine asset), the first being the group's main
+ * (BGM) entry.
  */
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace TalsaRa
 {
+	[Serializable]
 	public class AudioDefine
 	{
 		public string shortName;
