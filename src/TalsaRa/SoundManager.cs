@@ -845,6 +845,7 @@ namespace TalsaRa
 		    // The group is built at runtime and hidden from scene saving and unloading.
 		    var define = ScriptableObject.CreateInstance<AudioGroupDefine>();
 		    define.hideFlags = HideFlags.HideAndDontSave;
+		    define.groupName = groupName;
 		    
 		    // The clip list is written into the private _audio field by reflection. Renaming that
 		    // field breaks this at runtime.
