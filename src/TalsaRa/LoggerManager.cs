@@ -408,6 +408,7 @@ namespace TalsaRa
 
 			public void LogException(Exception exception, UnityEngine.Object context)
 			{
+				LogFormat(LogType.Exception, context, "{0}", exception);
 			}
 
 			public string Encrypt(string source)
