@@ -47,6 +47,7 @@ namespace TalsaRa
             // Every slot starts with a null key, which the free-slot search reads as empty.
             _debugMessageList = new KeyValuePair<string,float>[BOX_MAX];
             _debugString = new StringBuilder();
+            _cacheString = new StringBuilder();
 
             // The overlay starts hidden whatever the inspector value, so messages and text are
             // dropped until IsDrawDebugInfo is set true.
@@ -116,6 +117,58 @@ namespace TalsaRa
         void Start()
         {
 
+        }
+
+        /// <summary>
+        /// Draws the live messages as boxes (an expired one frees its slot), then the memory line,
+        /// the text and a button per event, which sends its function to its target.
+        /// </summary>
+        void OnGUI()
+        {
+            if (!IsDrawDebugInfo)
+                return;
+
+            GUIStyle style = new GUIStyle(GUI.skin.label);
+            style.fontSize = FontSize;
+            style.normal.textColor = FontColor;
+
+            float boxHeight = FontSize * 2;
+            for (int i = 0; i < BOX_MAX; i++)
+            {
+                if (string.IsNullOrEmpty(_debugMessageList[i].Key))
+                    continue;
+
+                if (_debugMessageList[i].Value < Time.time)
+                {
+                    _debugMessageList[i] = new KeyValuePair<string, float>();
+                    continue;
+                }
+
+                GUI.Box(new Rect(0, boxHeight * i, Screen.width, boxHeight), _debugMessageList[i].Key, style);
+            }
+
+            GUILayout.BeginArea(new Rect(0, boxHeight * BOX_MAX, Screen.width, Screen.height - boxHeight * BOX_MAX));
+
+            if (IsDrawMemory)
+            {
+                _cacheString.Length = 0;
+                _cacheString.Append("Memory : ").Append(System.GC.GetTotalMemory(false) / 1024).Append(" KB");
+                GUILayout.Label(_cacheString.ToString(), style);
+            }
+
+            GUILayout.Label(_debugString.ToString(), style);
+
+            _eventScrollPos = GUILayout.BeginScrollView(_eventScrollPos);
+            foreach (var e in _eventList)
+            {
+                if (GUILayout.Button(e.title))
+                {
+                    e.target.SendMessage(e.functionName, e.obj);
+                }
+            }
+            GUILayout.EndScrollView();
+
+            GUILayout.EndArea();
         }
 
     }
