@@ -118,11 +118,22 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             c.name = name;
+            if (c is MonoBehaviour) FillSerializable(c);
             components.Add(c);
             Runtime.ComponentAdded(c);
             return c;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        /// <summary>Unity's serializer never leaves a serialized field of a script's own [Serializable] class null.</summary>
+        static void FillSerializable(Component c)
+        {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && f.GetValue(c) == null
+                        && f.FieldType.IsClass && !f.FieldType.IsAbstract && f.FieldType.IsDefined(typeof(SerializableAttribute), false)
+                        && f.FieldType.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(f.FieldType))
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
+        }
 
         public Component GetComponent(Type type)
         {
