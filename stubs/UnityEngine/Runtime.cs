@@ -300,7 +300,7 @@ namespace StandIn
                 catch (Exception e) { Debug.LogException(e); co.Stack.Clear(); break; }
                 if (!more) { co.Stack.Pop(); continue; }
                 object cur = top.Current;
-                if (cur is IEnumerator nested) { co.Stack.Push(nested); continue; }
+                if (cur is IEnumerator nested && !(cur is WaitForSecondsRealtime)) { co.Stack.Push(nested); continue; }
                 co.Wait = cur;
                 co.WaitFrame = Frame;
                 if (cur is WaitForSeconds ws) co.ResumeAt = ScaledTime + ws.seconds;
