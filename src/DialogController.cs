@@ -1,5 +1,6 @@
 /*
- * Shows and hides the dialogs under DialogCanvas.
+ * Shows and hides the dialogs under DialogCanvas. Each dialog is the DialogCanvas child named
+ * after its type, and it is reached through the canvas, so it can be found while hidden.
  */
 using UnityEngine;
 
@@ -11,15 +12,33 @@ public class DialogController : MonoBehaviour
 		ChangeName,
 		CompleteTown,
 		DecreaseConfirm,
+		LeftCoin,
+		LoginBonus,
 	}
 
 	private static DialogController instance = null;
+
+	private GameObject dialogCanvas;
 
 	public static DialogController GetInstance() {
 		return instance;
 	}
 
-	public void Show(Type type) { }
+	void Awake() {
+		if (instance == null) {
+			instance = this;
+		} else if (instance != this) {
+			Destroy(gameObject);
+		}
 
-	public void Hide(Type type) { }
+		dialogCanvas = GameObject.Find("DialogCanvas");
+	}
+
+	public void Show(Type type) {
+		dialogCanvas.transform.Find(type.ToString()).gameObject.SetActive(true);
+	}
+
+	public void Hide(Type type) {
+		dialogCanvas.transform.Find(type.ToString()).gameObject.SetActive(false);
+	}
 }

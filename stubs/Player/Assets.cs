@@ -19,6 +19,7 @@ namespace Player
             {
                 prefab.tag = code.EndsWith("_base") ? "Untagged" : IsRoad(code) ? "Road" : "Structures";
                 prefab.AddComponent<IsoTools.IsoObject>();
+                if (code.EndsWith("_base")) prefab.AddComponent<BaseTileController>();
             }
             else if (path.StartsWith("Prefabs/Pigg/"))
             {
