@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Player;
 using StandIn;
 using UnityEngine;
@@ -24,9 +25,17 @@ namespace Tests
         public static void SetCoin(double coin) { PointController.GetInstance().DecreaseCoin(Point.coin - coin); }
         public static GameObject At(string path) { return Host.FindAny(path); }
         public static string Text(string path) { return At(path).GetComponent<Text>().text; }
+        /// <summary>The countdown to end as shown now or a second ago, when the refresh that drew it ran.</summary>
+        public static string[] Countdown(long end) { return new[] { TimeUtil.ChangeFormat(end - Now), TimeUtil.ChangeFormat(end - Now + 1) }; }
         public static string Sprite(string path) { return At(path).GetComponent<Image>().sprite.name; }
-        /// <summary>Starts on a fresh save and runs Main's first frames.</summary>
-        public static Harness Open() { return new Harness().StartMain().Do("wait 0.1"); }
+        /// <summary>Starts on a fresh save, as a new process, and runs Main's first frames.</summary>
+        public static Harness Open() { ForgetMasterData(); return new Harness().StartMain().Do("wait 0.1"); }
+        /// <summary>A town built from master data shares its keys with the master cache, so building there changes the cache until the process ends.</summary>
+        public static void ForgetMasterData()
+        {
+            typeof(MasterDataRepository).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, Activator.CreateInstance(typeof(MasterDataRepository), true));
+        }
     }
 
     public class MainScreenTests
@@ -88,6 +97,7 @@ namespace Tests
                 Assert.False(MainSave.At("DialogCanvas/LoginBonus").activeSelf);
 
                 // The eighth day starts the list over; the second gives diamonds.
+                DBController.GetInstance().pointTable.UpdateTimeCoin(new PointData { id = 1, timeCoin = 0 });
                 DBController.GetInstance().userTable.UpdateLogin(new UserData { id = 1, login = 7 });
                 MainSave.TimeTable.UpdateLastLogin(new TimeData { id = 1, lastLogin = MainSave.Now - 86400 });
                 coin = MainSave.Point.coin;
@@ -154,7 +164,7 @@ namespace Tests
                 h.Do("wait 1");
                 string youtuber = MainSave.Content + "LimitSkillPanel/youtuberButton/Image/";
                 Assert.Equal("待機中", MainSave.Text(youtuber + "LabelText"));
-                Assert.Equal(TimeUtil.ChangeFormat(MainSave.Times.youtuber + 3600 - MainSave.Now), MainSave.Text(youtuber + "TimeText"));
+                Assert.Contains(MainSave.Text(youtuber + "TimeText"), MainSave.Countdown(MainSave.Times.youtuber + 3600));
                 MainSave.TimeTable.UpdateYoutuber(new TimeData { id = 1, youtuber = MainSave.Now - 3600 });
                 h.Do("wait 1");
                 Assert.Equal("", MainSave.Text(youtuber + "LabelText"));
