@@ -12,7 +12,7 @@ namespace Tests
         {
             using (var h = new Harness().Start())
             {
-                Assert.Equal("Start", Runtime.ActiveScene);
+                Assert.Equal("Tutorial", Runtime.ActiveScene); // a first run leaves Start for the tutorial in its first frame
                 h.Do("wait 1", "show LoadingCanvas", "quit");
                 Assert.Contains("TipsLoading [off]", h.Log.ToString());
                 Assert.True(h.Host.Quit);

@@ -1,4 +1,4 @@
-// Scene Setting.
+// Scene Setting: the BGM and SE switches, the contact mail and the way back to Main.
 using UnityEngine;
 
 namespace Player
@@ -7,6 +7,9 @@ namespace Player
     {
         static void SettingScene()
         {
+            Add<SettingCanvasController>("Canvas");
+            Obj("Canvas/Background/BgmSwitch");
+            Obj("Canvas/Background/SeSwitch");
         }
     }
 }

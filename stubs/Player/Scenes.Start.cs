@@ -1,4 +1,5 @@
-// Scene Start: the managers that live for the whole run (kept by DontDestroyOnLoad).
+// Scene Start: the managers that live for the whole run (kept by DontDestroyOnLoad), and the
+// start routing to the tutorial or Main.
 using UnityEngine;
 
 namespace Player
@@ -13,7 +14,9 @@ namespace Player
             var audio = Add<AudioPlayer>("AudioPlayer");
             audio.bgmPlayer = Obj("AudioPlayer/BgmPlayer");
             audio.sePlayer = Obj("AudioPlayer/SePlayer");
-            audio.bgmPlayer.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/bgm");
+            var bgm = audio.bgmPlayer.AddComponent<AudioSource>();
+            bgm.clip = Resources.Load<AudioClip>("Sounds/bgm");
+            bgm.loop = true;
             audio.sePlayer.AddComponent<AudioSource>();
             audio.tapCoinClip = Resources.Load<AudioClip>("Sounds/tap_coin");
             audio.compTownClip = Resources.Load<AudioClip>("Sounds/comp_town");
@@ -23,8 +26,11 @@ namespace Player
             Obj("LoadingCanvas/TipsLoading/Tips/Text");
             Obj("LoadingCanvas/SmartPassLoading/Tips/Text");
             Add<LoadingController>("LoadingController");
-            Add<BannerAdLoader>("BannerAdLoader");
+            // On the loading controller's object, which is kept: the banner loader keeps itself
+            // nowhere, and its retries run on it.
+            Add<BannerAdLoader>("LoadingController");
             Add<AndroidBackkeyController>("AndroidBackkeyController");
+            Add<StartController>("StartController");
         }
     }
 }
