@@ -1,5 +1,5 @@
 /*
- * Shows and hides the dialogs under DialogCanvas.
+ * Shows and hides the dialogs under DialogCanvas: each is the child named after its type.
  */
 using UnityEngine;
 
@@ -19,7 +19,18 @@ public class DialogController : MonoBehaviour
 		return instance;
 	}
 
-	public void Show(Type type) { }
+	void Awake()
+	{
+		instance = this;
+	}
 
-	public void Hide(Type type) { }
+	public void Show(Type type)
+	{
+		transform.Find(type.ToString()).gameObject.SetActive(true);
+	}
+
+	public void Hide(Type type)
+	{
+		transform.Find(type.ToString()).gameObject.SetActive(false);
+	}
 }

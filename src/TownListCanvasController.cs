@@ -65,9 +65,9 @@ public class TownListCanvasController : MonoBehaviour
             MasterDataRepository repository = MasterDataRepository.GetInstance();
             Town[] towns = repository.GetTownList();
 
-            // Two buttons per row; integer division drops the last row for an odd count, e.g. 5
-            // towns give 2 rows of height although 3 rows are filled.
-            int row = towns.Length / 2;
+            // Two buttons per row; an odd count fills a last row with one button, e.g. 5 towns
+            // give 3 rows.
+            int row = (towns.Length + 1) / 2;
             RectTransform content = GameObject.Find("ListCanvas/ScrollView/Viewport/Content").GetComponent<RectTransform>();
             float spaceX = content.GetComponent<GridLayoutGroup>().spacing.x;
             float spaceY = content.GetComponent<GridLayoutGroup>().spacing.y;

@@ -80,7 +80,7 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
         string _text = "";
-        public string text { get { return _text; } set { _text = value ?? ""; onValueChanged.Invoke(_text); } }
+        public string text { get { return _text; } set { _text = value ?? ""; if (textComponent != null) textComponent.text = _text; onValueChanged.Invoke(_text); } }
         public int characterLimit;
         public Text textComponent;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
