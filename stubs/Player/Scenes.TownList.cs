@@ -21,6 +21,8 @@ namespace Player
             townButton.GetComponent<LayoutElement>().preferredHeight = 240;
             var listPanel = Prefab("ListPanel");
             listPanel.GetComponent<LayoutElement>().preferredHeight = 120;
+            // The current marker: a child of every copy, hidden on all but the current town.
+            listPanel.transform.Find("SelectImage");
             Set("townButtonPrefab", townButton);
             Set("listPanelPrefab", listPanel);
             Set("horizontalDotBarPrefab", Prefab("HorizontalDotBar"));
