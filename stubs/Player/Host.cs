@@ -90,9 +90,25 @@ namespace Player
             return null;
         }
 
+        /// <summary>The active object at path; NAME[i] picks the i-th of several siblings with that name.</summary>
         static GameObject Require(string path)
         {
-            return GameObject.Find(path) ?? throw new ArgumentException("no active object at " + path);
+            GameObject go = null;
+            if (!path.Contains("[")) go = GameObject.Find(path);
+            else
+            {
+                var level = Runtime.AllObjects();
+                foreach (var part in path.Trim('/').Split('/'))
+                {
+                    int open = part.IndexOf('[');
+                    string name = open < 0 ? part : part.Substring(0, open);
+                    int index = open < 0 ? 0 : int.Parse(part.Substring(open + 1).TrimEnd(']'));
+                    go = level.Where(g => g.name == name && g.activeInHierarchy).Skip(index).FirstOrDefault();
+                    if (go == null) break;
+                    level = go.transform.Cast<Transform>().Select(t => t.gameObject);
+                }
+            }
+            return go ?? throw new ArgumentException("no active object at " + path);
         }
 
         /// <summary>Does what a button wired in the scene does: COMPONENT.METHOD with at most one argument.</summary>
