@@ -143,6 +143,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheAdOverlayCountsItsPercentAndTheSmartPassOverlayShowsATip()
+        {
+            using (var h = new Harness().Start())
+            {
+                h.Do("call LoadingController LoadingController.Show Ad", "wait 1");
+                Assert.Equal("41%", Text("LoadingCanvas/AdLoading/Percent"));
+                h.Do("wait 2");
+                Assert.Equal("100%", Text("LoadingCanvas/AdLoading/Percent"));
+                h.Do("call LoadingController LoadingController.Hide Ad", "call LoadingController LoadingController.Show SmartPass");
+                Assert.False(Active("LoadingCanvas/AdLoading"));
+                Assert.Contains(Text("LoadingCanvas/SmartPassLoading/Tips/Text"), MasterDataRepository.GetInstance().GetTipsList());
+                Assert.Empty(Runtime.Errors);
+            }
+        }
+
+        [Fact]
         public void AFailedBannerLoadIsRetriedAfterTheSceneChanges()
         {
             AdNetwork.FailNextLoads = 1;

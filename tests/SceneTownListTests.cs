@@ -118,7 +118,7 @@ namespace Tests
                 h.Do("click " + List + "SoundButton0");
                 Press(h, 1, "TownSelectButton");
                 Assert.Equal(2, Areas.SelectFromCurrentArea().id);
-                Assert.Single(Areas.SelectAll().Where(a => a.current));
+                Assert.Single(Areas.SelectAll(), a => a.current);
                 Assert.Equal("Main", Runtime.ActiveScene);
                 Assert.True(Active("LoadingCanvas/AdLoading"));
                 Assert.Contains("[Ad] banner YOUR_LOADING_AD_UNIT_ID shown", h.Log.ToString());
@@ -137,7 +137,7 @@ namespace Tests
                 var made = Areas.SelectFromCurrentArea();
                 Assert.Equal(3, made.id);
                 Assert.Equal("はじまりの町", made.name);
-                Assert.Single(Areas.SelectAll().Where(a => a.current));
+                Assert.Single(Areas.SelectAll(), a => a.current);
 
                 SceneManager.LoadScene("TownList");
                 h.Do("wait 3.2", "click " + List + "SoundButton0");
