@@ -25,8 +25,7 @@ namespace Player
             {
                 prefab.tag = "Pigg";
                 prefab.AddComponent<IsoTools.IsoObject>();
-                var pigg = prefab.AddComponent<PiggController>();
-                typeof(PiggController).GetField("speed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(pigg, 5);
+                Scenes.Set(prefab.AddComponent<PiggController>(), "speed", 5);
             }
             else Object.DestroyImmediate(prefab);
         }

@@ -1,6 +1,5 @@
 // Scene Main: the town, its canvases and the managers of the main screen. DialogManager comes
 // before UIManager, because MainCanvasController's Awake shows the coin earned while away.
-using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -9,11 +8,6 @@ namespace Player
     {
         static void MainScene()
         {
-            void Set(object script, string field, object value)
-            {
-                script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(script, value);
-            }
-
             Add<MainDBController>("DatabaseManager");
             Add<AreaController>("IsoWorld");
             Add<TownTapController>("IsoWorld");

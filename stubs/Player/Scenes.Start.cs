@@ -9,6 +9,7 @@ namespace Player
         static void StartScene()
         {
             Add<GameScreen>("GameScreen");
+            Set(Add<LoggerSetupper>("LoggerSetupper"), "_dontDestroy", true);
             Add<DBController>("DBController");
             Add<PointController>("PointController");
             var audio = Add<AudioPlayer>("AudioPlayer");

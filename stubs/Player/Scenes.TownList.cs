@@ -1,6 +1,5 @@
 // Scene TownList: the town list, a town's saved copies, the play record, and the rename and delete
 // dialogs.
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,10 +11,6 @@ namespace Player
         {
             Add<LockController>("LockManager");
             var controller = Add<TownListCanvasController>("UIManager");
-            void Set(string field, object value)
-            {
-                typeof(TownListCanvasController).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, value);
-            }
             var townButton = Prefab("TownButton");
             townButton.GetComponent<LayoutElement>().preferredWidth = 280;
             townButton.GetComponent<LayoutElement>().preferredHeight = 240;
@@ -23,10 +18,10 @@ namespace Player
             listPanel.GetComponent<LayoutElement>().preferredHeight = 120;
             // The current marker: a child of every copy, hidden on all but the current town.
             listPanel.transform.Find("SelectImage");
-            Set("townButtonPrefab", townButton);
-            Set("listPanelPrefab", listPanel);
-            Set("horizontalDotBarPrefab", Prefab("HorizontalDotBar"));
-            Set("selectImagePrefab", Prefab("SelectImage"));
+            Set(controller, "townButtonPrefab", townButton);
+            Set(controller, "listPanelPrefab", listPanel);
+            Set(controller, "horizontalDotBarPrefab", Prefab("HorizontalDotBar"));
+            Set(controller, "selectImagePrefab", Prefab("SelectImage"));
 
             Obj("ListCanvas/ScrollView/Viewport/Content").AddComponent<GridLayoutGroup>().spacing = new Vector2(20, 20);
             Obj("DetailCanvas/HeaderPanel/TownNameText");

@@ -3,6 +3,7 @@
 // this stands in for them. Each scene's list is in its own file (Scenes.<Name>.cs).
 using System;
 using System.Linq;
+using System.Reflection;
 using StandIn;
 using UnityEngine;
 
@@ -46,6 +47,12 @@ namespace Player
 
         /// <summary>Adds a script to the object at path.</summary>
         public static T Add<T>(string path) where T : Component { return Obj(path).AddComponent<T>(); }
+
+        /// <summary>Sets a script's field, public or [SerializeField], as the inspector does.</summary>
+        public static void Set(object script, string field, object value)
+        {
+            script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(script, value);
+        }
 
         /// <summary>An object at path that starts hidden.</summary>
         public static GameObject Off(string path) { var go = Obj(path); go.SetActive(false); return go; }
