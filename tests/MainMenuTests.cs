@@ -126,6 +126,8 @@ namespace Tests
                 Assert.True(tiles[0].activeSelf);
                 Assert.False(tiles[1].activeSelf);
                 h.Do("call UIManager MainCanvasController.CancelPlaceMode");
+                // The menu canvas was hidden while placing, so its animator starts over and opens again.
+                Assert.True(MainSave.At("UIManager").GetComponent<MainCanvasController>().menuAnimator.GetBool("IsOpen"));
                 Assert.True(pending == null);
                 Assert.True(tiles.All(t => t.activeSelf));
                 Assert.Equal(100000, MainSave.Point.coin);

@@ -1,6 +1,7 @@
 // The host's commands, shared by the Player and the tests: wait, call, click, touch, key, type,
 // answer, show and quit, run against the stand-in engine's frame loop.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -76,39 +77,37 @@ namespace Player
 
         static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        /// <summary>An object at a path, active or not: the first segment names a root, or any object.</summary>
-        public static GameObject FindAny(string path)
+        /// <summary>An object at a path, active or not (see Resolve).</summary>
+        public static GameObject FindAny(string path) { return Resolve(path, false); }
+
+        static GameObject Require(string path)
+        {
+            return Resolve(path, true) ?? throw new ArgumentException("no active object at " + path);
+        }
+
+        /// <summary>
+        /// The object at path, only among active ones when asked: the first segment names a root or
+        /// any object, and NAME[i] picks the i-th of several with that name.
+        /// </summary>
+        static GameObject Resolve(string path, bool active)
         {
             string[] parts = path.Trim('/').Split('/');
-            foreach (var start in Runtime.AllObjects().Where(g => g.name == parts[0]))
+            foreach (var start in Pick(Runtime.AllObjects(), parts[0], active).ToList())
             {
-                Transform t = start.transform;
-                for (int i = 1; i < parts.Length && t != null; i++)
-                    t = t.Cast<Transform>().FirstOrDefault(c => c.gameObject.name == parts[i]);
-                if (t != null) return t.gameObject;
+                GameObject go = start;
+                for (int i = 1; i < parts.Length && go != null; i++)
+                    go = Pick(go.transform.Cast<Transform>().Select(t => t.gameObject), parts[i], active).FirstOrDefault();
+                if (go != null) return go;
             }
             return null;
         }
 
-        /// <summary>The active object at path; NAME[i] picks the i-th of several siblings with that name.</summary>
-        static GameObject Require(string path)
+        static IEnumerable<GameObject> Pick(IEnumerable<GameObject> objects, string part, bool active)
         {
-            GameObject go = null;
-            if (!path.Contains("[")) go = GameObject.Find(path);
-            else
-            {
-                var level = Runtime.AllObjects();
-                foreach (var part in path.Trim('/').Split('/'))
-                {
-                    int open = part.IndexOf('[');
-                    string name = open < 0 ? part : part.Substring(0, open);
-                    int index = open < 0 ? 0 : int.Parse(part.Substring(open + 1).TrimEnd(']'));
-                    go = level.Where(g => g.name == name && g.activeInHierarchy).Skip(index).FirstOrDefault();
-                    if (go == null) break;
-                    level = go.transform.Cast<Transform>().Select(t => t.gameObject);
-                }
-            }
-            return go ?? throw new ArgumentException("no active object at " + path);
+            int open = part.IndexOf('[');
+            string name = open < 0 ? part : part.Substring(0, open);
+            var named = objects.Where(g => g.name == name && (!active || g.activeInHierarchy));
+            return open < 0 ? named : named.Skip(int.Parse(part.Substring(open + 1).TrimEnd(']'))).Take(1);
         }
 
         /// <summary>Does what a button wired in the scene does: COMPONENT.METHOD with at most one argument.</summary>

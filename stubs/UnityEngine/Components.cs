@@ -117,6 +117,8 @@ namespace UnityEngine
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void Play(string state) { parameters["\u0001state"] = state; }
+        /// <summary>As in Unity, a deactivated Animator forgets its parameters and triggers.</summary>
+        internal void ResetParameters() { parameters.Clear(); triggers.Clear(); }
         internal override void OnCopied() { }
     }
 

@@ -136,6 +136,7 @@ namespace StandIn
             foreach (var g in go.Self_and_descendants().ToList())
             {
                 if (g != go && !g.activeSelf) continue;
+                if (!now) foreach (var animator in g.components.OfType<Animator>()) animator.ResetParameters();
                 foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
                 {
                     if (batch != null && batch.Contains(mb)) continue;
