@@ -3,7 +3,8 @@
  * strings and storing current as 1 or 0. Before writing, it checks the id and looks the row up, so
  * Insert only adds missing rows and the updates only touch existing ones; every other case returns
  * silently. PutData maps a row read from the table back to an AreaData. MargeData reads an older
- * database through a second AreaTable and copies its rows onto matching ids.
+ * database through a second AreaTable, adds the rows missing here and copies the rest onto matching
+ * ids.
  */
 using System;
 using System.Collections.Generic;
@@ -41,9 +42,9 @@ public class AreaTable : AbstractDbTable<AreaData> {
 
     #region MargeData
     /// <summary>
-    /// Reads every row of the older database and writes it over the row with the same id here.
-    /// Update skips ids this table lacks, so rows found only in the old database are not carried
-    /// over, and rows found only here stay as they are.
+    /// Reads every row of the older database into this one: Insert adds the ids this table lacks,
+    /// and Update writes the rest over the row with the same id here. Rows found only here stay as
+    /// they are.
     /// </summary>
     public override void MargeData(ref SqliteDatabase oldDb)
     {
@@ -51,6 +52,7 @@ public class AreaTable : AbstractDbTable<AreaData> {
         List<AreaData> newDataList = table.SelectAll();
         foreach (AreaData newData in newDataList)
         {
+            this.Insert(newData);
             this.Update(newData);
         }
     }
@@ -103,7 +105,7 @@ public class AreaTable : AbstractDbTable<AreaData> {
 
     /// <summary>
     /// Rewrites every column except id for an existing row. An unknown id, or an id of 0 or less,
-    /// changes nothing, which is why MargeData never adds rows.
+    /// changes nothing, which is why MargeData inserts before it updates.
     /// </summary>
     public override void Update(AreaData data)
     {

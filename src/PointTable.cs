@@ -2,8 +2,8 @@
  * Keeps the player's points in the Point SQLite table, one row per id, holding three double coin
  * counts, an int diamond count and a skill text. Every write first rejects ids of 0 or less and
  * looks the row up. Insert then adds only new ids, and the updates change only stored rows,
- * returning silently otherwise. PutData maps a read row back to a PointData, and MargeData copies
- * rows from an older database onto matching ids.
+ * returning silently otherwise. PutData maps a read row back to a PointData, and MargeData carries
+ * the rows of an older database over, adding missing ids and overwriting matching ones.
  */
 using System.Collections.Generic;
 using System.Text;
@@ -41,9 +41,8 @@ public class PointTable : AbstractDbTable<PointData> {
 
 	#region MargeData
 	/// <summary>
-	/// Reads all rows of the older database through a second PointTable and overwrites the rows
-	/// here that share an id. Update skips ids that are not present, so rows found only in the old
-	/// database are not carried over.
+	/// Reads all rows of the older database through a second PointTable. Insert adds the ids not
+	/// present here, and Update overwrites the rows here that share an id.
 	/// </summary>
 	public override void MargeData(ref SqliteDatabase oldDb)
 	{
@@ -51,6 +50,7 @@ public class PointTable : AbstractDbTable<PointData> {
 		List<PointData> newDataList = table.SelectAll();
 		foreach (PointData newData in newDataList)
 		{
+			this.Insert(newData);
 			this.Update(newData);
 		}
 	}
@@ -101,7 +101,7 @@ public class PointTable : AbstractDbTable<PointData> {
 
 	/// <summary>
 	/// Rewrites coin, tap_coin, time_coin, diamond and skill for an existing id. An unknown id
-	/// changes nothing, which is why MargeData never adds rows.
+	/// changes nothing, which is why MargeData inserts before it updates.
 	/// </summary>
 	public override void Update(PointData data)
 	{

@@ -36,12 +36,12 @@ public class TimeTable : AbstractDbTable<TimeData>
 
     public override void MargeData(ref SqliteDatabase oldDb)
     {
-        // Rows from the old database are read through a second TimeTable bound to oldDb and then
-        // written here with Update, so each old row overwrites the row with the same id. An old
-        // row whose id has no row here is skipped, because Update returns without writing.
+        // Rows from the old database are read through a second TimeTable bound to oldDb. Insert
+        // adds an old row whose id has no row here, and Update overwrites the row with the same id.
         TimeTable oldTable = new TimeTable(ref oldDb);
 
         foreach (TimeData data in oldTable.SelectAll()) {
+            this.Insert(data);
             this.Update(data);
         }
     }

@@ -23,11 +23,11 @@ public class UserTable : AbstractDbTable<UserData>
     //-------------------------------------------
     public override void MargeData(ref SqliteDatabase oldDb)
     {
-        // Old rows overwrite rows with the same id here; ids with no row here are skipped because
-        // Update returns early.
+        // Old rows with no row here are inserted; the others overwrite rows with the same id here.
         UserTable oldTable = new UserTable(ref oldDb);
 
         foreach (UserData data in oldTable.SelectAll()) {
+            this.Insert(data);
             this.Update(data);
         }
     }

@@ -50,6 +50,11 @@ namespace Tests
             }
         }
 
+        static string Dump(DBController db)
+        {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(new object[] { db.areaTable.SelectAll(), db.pointTable.SelectAll(), db.timeTable.SelectAll(), db.userTable.SelectAll() });
+        }
+
         [Fact]
         public void NewBundledVersionBacksUpTheSaveReopensTheBundledFileMergesAndRecordsIt()
         {
@@ -65,27 +70,25 @@ namespace Tests
             {
                 using (var h = new Harness().Start())
                 {
-                    string backup = Path.Combine(h.Data, "backup.db");
-                    // A newer bundled database, made an hour ago: this save's rows as they are now.
-                    File.Copy(Path.Combine(h.Data, "database.db"), Path.Combine(bundled, "database.db"), true);
-                    File.SetLastWriteTimeUtc(Path.Combine(bundled, "database.db"), DateTime.UtcNow.AddHours(-1));
+                    // A played save: two towns, more coin, a raised skill, running times, logins.
+                    DBController db = DBController.GetInstance();
+                    db.areaTable.Insert(new AreaData { id = 1, code = "01", name = "a", timestamp = 1700000000, keys = "{\"keys\":[]}", current = true });
+                    db.areaTable.Insert(new AreaData { id = 2, code = "02", name = "b", keys = "{\"keys\":[]}" });
                     PointController.GetInstance().IncreaseCoin(5);
-                    DBController.GetInstance().areaTable.Insert(new AreaData { id = 2, code = "01", name = "b", keys = "{\"keys\":[]}" });
+                    PointController.GetInstance().IncreaseDiamond(7);
+                    PointController.GetInstance().IncreaseSkillLevel("mayor");
+                    db.timeTable.Update(new TimeData { id = 1, youtuber = 11, millionaire = 12, entertainer = 13, reset = 14, lastUpdate = 15, lastLogin = 16, shopCoin = 17, shopDiamond = 18 });
+                    db.userTable.Update(new UserData { id = 1, login = 4, town = "01" });
+                    string saved = Dump(db);
 
-                    h.Start();
-                    Assert.False(File.Exists(backup));
-                    Assert.Equal(1, UserSaveData.DatabaseVersion);
-                    Assert.NotNull(DBController.GetInstance().areaTable.SelectFromPrimaryKey(2));
-
+                    // The project's own bundled database (empty tables), only its version raised.
                     File.WriteAllText(Path.Combine(bundled, "database_ver.txt"), "2\n");
                     h.Start();
                     Assert.Equal(2, UserSaveData.DatabaseVersion);
                     var old = new SqliteDatabase("backup.db", false);
-                    Assert.NotNull(new AreaTable(ref old).SelectFromPrimaryKey(2));
-                    Assert.Equal(200005, new PointTable(ref old).SelectFromPrimaryKey(1).coin);
-                    DBController db = DBController.GetInstance();
-                    // The save is the bundled file again, with the backup's rows merged onto its own.
-                    Assert.Null(db.areaTable.SelectFromPrimaryKey(2));
+                    Assert.Equal(2, new AreaTable(ref old).SelectAll().Count);
+                    db = DBController.GetInstance();
+                    Assert.Equal(saved, Dump(db));
                     Assert.Equal(200005, db.pointTable.SelectFromPrimaryKey(1).coin);
                     Assert.Empty(Runtime.Errors);
                 }
