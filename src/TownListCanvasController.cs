@@ -31,8 +31,8 @@ public class TownListCanvasController : MonoBehaviour
     /// </summary>
     int primaryKey;
     /// <summary>
-    /// Coin total worked out when the delete dialog opens; DeleteTown subtracts this stored value
-    /// without recomputing it.
+    /// Time-coin rate worked out when the delete dialog opens; DeleteTown subtracts this stored
+    /// value without recomputing it.
     /// </summary>
     double decTimeCoin;
     /// <summary>
@@ -194,8 +194,8 @@ public class TownListCanvasController : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes the saved town and takes back the coin worked out in DeleteConfirm; the coin can go
-    /// below zero, as nothing checks it.
+    /// Removes the saved town and takes back the time-coin rate worked out in DeleteConfirm; the
+    /// time coin can go below zero, as nothing checks it.
     /// </summary>
     public void DeleteTown()
     {
@@ -205,8 +205,8 @@ public class TownListCanvasController : MonoBehaviour
         Time.timeScale = 0;
         // Point data is always stored under primary key 1.
         PointData point = DBController.GetInstance().pointTable.SelectFromPrimaryKey(1);
-        point.coin -= decTimeCoin;
-        DBController.GetInstance().pointTable.UpdateCoin(point);
+        point.timeCoin -= decTimeCoin;
+        DBController.GetInstance().pointTable.UpdateTimeCoin(point);
         Time.timeScale = 1;
 
         HideDeleteConfirm();
@@ -534,8 +534,8 @@ public class TownListCanvasController : MonoBehaviour
 
         Keys[] keys = JsonUtility.FromJson<KeyList>(data.keys).keys;
 
-        // Coin to take back is the sum of each placed structure's coin value, looked up by which
-        // list its code is in.
+        // Time coin to take back is the sum of each placed structure's coin value (its time-coin
+        // rate), looked up by which list its code is in.
         decTimeCoin = 0;
         foreach (Keys key in keys)
         {

@@ -169,6 +169,7 @@ namespace Tests
                 Assert.Equal("あたらしい町", Text(Detail + "/ListPanel/TownSelectButton/TownNameText"));
                 Assert.Equal("", Text("DialogCanvas/ChangeName/InputField/Text"));
 
+                PointController.GetInstance().IncreaseTimeCoin(60);
                 Press(h, 1, "DeleteButton");
                 Assert.True(Active("DialogCanvas/DeleteConfirm"));
                 Assert.Equal("むかしの町を", Text("DialogCanvas/DeleteConfirm/TownNameText"));
@@ -176,7 +177,9 @@ namespace Tests
                 h.Do("call UIManager TownListCanvasController.DeleteTown");
                 Assert.False(Active("DialogCanvas/DeleteConfirm"));
                 Assert.Null(Areas.SelectFromPrimaryKey(2));
-                Assert.Equal(200000 - 51.5, PointController.GetInstance().GetCoin());
+                // The deleted buildings' time-coin rate is taken back; coin stays.
+                Assert.Equal(60 - 51.5, PointController.GetInstance().GetTimeCoin());
+                Assert.Equal(200000, PointController.GetInstance().GetCoin());
                 Assert.Equal(2, Host.FindAny(Detail).transform.childCount);
                 Assert.Equal("はじまりの町(1/3)", Text("DetailCanvas/HeaderPanel/TownNameText"));
                 Assert.Empty(Runtime.Errors);
