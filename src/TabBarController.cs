@@ -245,7 +245,7 @@ public class TabBarController : MonoBehaviour {
 					}
 
 					if(isSpecialLock) {
-						continue;
+						break;
 					}
 
 					if(PointController.GetInstance().GetCoin() >= special.cost && (areaController.GetBuildingCount() < town.structure)) {
@@ -265,9 +265,9 @@ public class TabBarController : MonoBehaviour {
 					}
 					Shop shop = repository.GetShop(shopList[index].id);
 					// Reward rows have no gem price. Their button state is handled by
-					// UpdateShopTime.
+					// UpdateShopTime, but they still use up their index.
 					if(shop.type == "reward") {
-						continue;
+						break;
 					}
 
 					// Gem items are priced in diamonds, not coins.

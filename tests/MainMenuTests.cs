@@ -48,12 +48,27 @@ namespace Tests
 
                 h.Do("call UIManager TabBarController.TapDecorate", "wait 0.1");
                 Assert.Equal("300.00", MainSave.Text(Content + "StructureButton(Clone)/PriceButton/Text"));
+                // Logged in five days: the castle is open while the tower stays locked.
+                DBController.GetInstance().userTable.Update(new UserData { id = 1, login = 5, town = "" });
                 h.Do("call UIManager TabBarController.TapSpecial", "wait 0.1");
                 Assert.Equal("レベル3", MainSave.Text(Content + "StructureButton(Clone)/PriceButton/Text"));
                 Assert.Equal("&", MainSave.Text(Content + "StructureButton(Clone)/PriceButton/Icon"));
+                Assert.Equal("Sprites/UI/button1_disabled", MainSave.Sprite(Content + "StructureButton(Clone)[1]/PriceButton"));
+                // A row after a locked one still lights up once affordable.
+                PointController.GetInstance().IncreaseCoin(50000);
+                h.Do("wait 0.1");
+                Assert.Equal("Sprites/UI/button1_default", MainSave.Sprite(Content + "StructureButton(Clone)[1]/PriceButton"));
+                Assert.Equal("Sprites/UI/button1_disabled", MainSave.Sprite(Content + "StructureButton(Clone)/PriceButton"));
+
+                PointController.GetInstance().DecreaseDiamond(30);
                 h.Do("call UIManager TabBarController.TapShop", "wait 0.1");
                 Assert.Equal(4, MainSave.At(Content.TrimEnd('/')).transform.Cast<Transform>().Count(t => t.name == "ShopButton"));
                 Assert.Equal("動画広告を視聴", MainSave.Text(Content + "ShopButton/PriceButton/Text"));
+                // The 25-diamond gem row, after the two reward rows, lights up once 20 diamonds become 25.
+                Assert.Equal("Sprites/UI/button1_disabled", MainSave.Sprite(Content + "ShopButton[3]/PriceButton"));
+                PointController.GetInstance().IncreaseDiamond(5);
+                h.Do("wait 0.1");
+                Assert.Equal("Sprites/UI/button1_default", MainSave.Sprite(Content + "ShopButton[3]/PriceButton"));
 
                 h.Do("call UIManager MainCanvasController.HideMenu", "wait 0.1");
                 Assert.True(MainSave.At("FooterCanvas").activeSelf);
