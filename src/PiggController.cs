@@ -69,11 +69,11 @@ public class PiggController : MonoBehaviour {
 		for (int i = 0; i < roads.Length; i++) {
 			Vector3 roadsPos = roads [i].GetComponent<IsoTools.IsoObject> ().position;
 			if (roadsPos.x == x && roadsPos.y == y) {
-				// Truncating to three decimals keeps whole-tile positions exact, so the % 1 test
+				// Rounding to three decimals keeps whole-tile positions exact, so the % 1 test
 				// below can detect arrival on a tile. For example, -2.0 with speed 5 in direction
 				// 0 becomes -2.05.
-				float resultPosX = Mathf.Floor (Mathf.Abs (objPos.x + moveAmountX) * 1000) / 1000;
-				float resultPosY =  Mathf.Floor (Mathf.Abs (objPos.y + moveAmountY) * 1000) / 1000;
+				float resultPosX = Mathf.Round (Mathf.Abs (objPos.x + moveAmountX) * 1000) / 1000;
+				float resultPosY =  Mathf.Round (Mathf.Abs (objPos.y + moveAmountY) * 1000) / 1000;
 				this.gameObject.GetComponent<IsoTools.IsoObject> ().position = new Vector3 (-resultPosX, -resultPosY, 0);
 				// Turns randomly only at junctions with more than two neighbouring roads. The pick
 				// may be a blocked direction, which the next step replaces with another random

@@ -294,6 +294,22 @@ namespace Tests
                 Assert.Equal(0, pigg.GetComponent<Animator>().speed);
                 h.Do("call UIManager MainCanvasController.CancelPlaceMode", "wait 1");
                 Assert.NotEqual(stopped, pigg.position);
+
+                // A fourth road off the middle of the long arm makes a junction there; only a turn
+                // on that junction's whole tile leads onto it.
+                AreaData area = DBController.GetInstance().areaTable.SelectFromCurrentArea();
+                area.keys = area.keys.Replace("]}", ",{\"grid\":\"4_2\",\"code\":\"01_road\",\"direction\":1}]}");
+                DBController.GetInstance().areaTable.UpdateKey(area);
+                h.StartMain().Do("wait 0.1");
+                UnityEngine.Random.InitState(3);
+                pigg = MainSave.At("IsoWorld/pigg_01").GetComponent<IsoTools.IsoObject>();
+                seen.Clear();
+                for (int i = 0; i < 120; i++)
+                {
+                    h.Do("wait 0.5");
+                    seen.Add(pigg.tilePosition);
+                }
+                Assert.Contains(new Vector3(-4, -2, 0), seen);
                 Assert.Empty(Runtime.Errors);
             }
         }
