@@ -62,7 +62,7 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(Runtime.ContentPath, "Resources"));
             File.WriteAllText(Path.Combine(Runtime.ContentPath, "Resources", "SoundDefine.json"),
                 "{\"seGroup\":[{\"groupName\":\"ui\",\"se\":[{\"name\":\"tap\",\"fileName\":\"Sound/tap\"},{\"name\":\"ok\",\"fileName\":\"Sound/ok\"}]}]," +
-                "\"bgm\":[{\"name\":\"title\",\"fileName\":\"title\",\"loopSTime\":0.2,\"loopETime\":0.8}]}");
+                "\"bgm\":[{\"name\":\"title\",\"fileName\":\"Sound/BGM/title_theme\",\"loopSTime\":0.2,\"loopETime\":0.8}]}");
         }
 
         static AudioSource Bgm { get { return SoundManager.Instance.transform.Find("BGM").GetComponent<AudioSource>(); } }
@@ -95,10 +95,12 @@ namespace Tests
             Assert.Equal("", SoundManager.GetPlayingBGMFile());
 
             int ended = 0;
-            SoundManager.PlayBGM("title", false, true, 0, () => ended++);
-            Runtime.Run(0.9f);
+            // Started 0.3 s into the clip, so it ends 0.7 s later.
+            SoundManager.PlayBGM("title", false, true, 0.3f, () => ended++);
+            Assert.Equal(0.3f, Bgm.time, 3);
+            Runtime.Run(0.6f);
             Assert.Equal(0, ended);
-            Runtime.Run(1);
+            Runtime.Run(0.2f);
             Assert.Equal(1, ended);
             Assert.False(SoundManager.IsPlayBGM());
 

@@ -481,9 +481,9 @@ namespace TalsaRa
 				return;
 	        }
 	                
-			// The clip is registered under its file name, which is also the key that SetBGMFile
-			// and UnLoadBGMFile look up.
-			_LoadBGMFile(new AudioDefine(table.fileName, Resources.Load<AudioClip>(table.fileName), table.loopSTime, table.loopETime));
+			// The clip is registered under the define's name, which is also the key that PlayBGM,
+			// SetBGMFile and UnLoadBGMFile look up.
+			_LoadBGMFile(new AudioDefine(table.name, Resources.Load<AudioClip>(table.fileName), table.loopSTime, table.loopETime));
 		}
 		
 	    public static void LoadBGMFile(AudioGroupDefine group)

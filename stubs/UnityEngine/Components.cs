@@ -56,7 +56,8 @@ namespace UnityEngine
         public void Play(ulong delaySamples) { Play(); }
         public void PlayDelayed(float delay) { Play(); _delay = delay; }
         public void PlayScheduled(double time) { Play(); }
-        public void Stop() { _playing = false; _paused = false; _time = 0; }
+        /// <summary>Rewinds a playing (or paused) source; a stopped one keeps a time set before.</summary>
+        public void Stop() { Tick(); if (_playing) _time = 0; _playing = false; _paused = false; }
         public void Pause() { Tick(); _paused = true; }
         public void UnPause() { Tick(); _paused = false; }
         public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); Runtime.Log("[SE] " + (clip == null ? "null" : clip.name)); }
