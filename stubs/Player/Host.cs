@@ -138,7 +138,7 @@ namespace Player
             else go.SendMessage("OnMouseUpAsButton");
         }
 
-        /// <summary>The subtree at path (or every root): names, [off] flags, texts, sprites.</summary>
+        /// <summary>The subtree at path (or every root): names, [off] flags, texts, sprites, iso positions.</summary>
         public static string Show(string path)
         {
             var sb = new StringBuilder();
@@ -161,6 +161,7 @@ namespace Player
                 if (c is Text t) sb.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"');
                 else if (c is Image i && i.sprite != null) sb.Append(" <").Append(i.sprite.name).Append('>');
                 else if (c is InputField f) sb.Append(" [").Append(f.text).Append(']');
+                else if (c is IsoTools.IsoObject iso) sb.Append(" @(").Append(iso.position.x).Append(", ").Append(iso.position.y).Append(')');
                 else if (c is MonoBehaviour && !(c is Graphic) && !(c is Selectable) && c.GetType().Namespace == null) sb.Append(" {").Append(c.GetType().Name).Append('}');
             }
             sb.AppendLine();
