@@ -31,9 +31,9 @@ public class AdManager : MonoBehaviour
         // Banner Background
         SpriteRenderer adBackgroundRenderer = adBackground.GetComponent<SpriteRenderer>();
         adBackgroundRenderer.size = new Vector2(screenSize.x, adHeight);
-        // Centers the strip horizontally with its top edge on -screenSize.y/2: a screen height of
-        // 10 and an ad height of 1 give a center of -5.5, spanning -6 to -5.
-        Vector2 bgPosition = new Vector2(0.0f, (- screenSize.y / 2.0f) - (adHeight / 2.0f));
+        // Centers the strip horizontally with its bottom edge on -screenSize.y/2: a screen height
+        // of 10 and an ad height of 1 give a center of -4.5, spanning -5 to -4.
+        Vector2 bgPosition = new Vector2(0.0f, (- screenSize.y / 2.0f) + (adHeight / 2.0f));
         adBackground.transform.position = bgPosition;
     }
 }

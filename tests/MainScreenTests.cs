@@ -324,7 +324,8 @@ namespace Tests
                 // The camera shows 96 units over 1136 pixels; the banner is 50 dip at 320 dpi.
                 Assert.Equal(54.085f, strip.size.x, 3);
                 Assert.Equal(8.451f, strip.size.y, 3);
-                Assert.Equal(-48 - 8.451f / 2, strip.transform.position.y, 2);
+                // It sits on the screen's bottom edge, behind the banner.
+                Assert.Equal(-48 + 8.451f / 2, strip.transform.position.y, 2);
                 Assert.Equal(640, GameScreen.width);
                 Assert.Equal(1136, GameScreen.height);
                 Assert.Equal(1, DeviceUtil.getScale());
