@@ -56,6 +56,12 @@ public abstract class AbstractDbTable<T> where T : AbstractData
 		return value == null ? 0 : Convert.ToInt32(value);
 	}
 
+	protected static long GetLongValue(DataRow row, string column)
+	{
+		object value = row[column];
+		return value == null ? 0 : Convert.ToInt64(value);
+	}
+
 	protected static double GetDoubleValue(DataRow row, string column)
 	{
 		object value = row[column];

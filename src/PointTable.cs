@@ -6,6 +6,7 @@
  * the rows of an older database over, adding missing ids and overwriting matching ones.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System;
 
@@ -81,13 +82,13 @@ public class PointTable : AbstractDbTable<PointData> {
         builder.Append(" VALUES(");
         builder.Append(data.id);
         builder.Append(",");
-        // The coin counts are doubles and go in as unquoted numbers, as does the int diamond; only
-        // skill is quoted.
-        builder.Append(data.coin);
+        // The coin counts are doubles and go in as unquoted numbers with a point for the decimals,
+        // whatever the device's locale, as does the int diamond; only skill is quoted.
+        builder.Append(data.coin.ToString(CultureInfo.InvariantCulture));
         builder.Append(",");
-        builder.Append(data.tapCoin);
+        builder.Append(data.tapCoin.ToString(CultureInfo.InvariantCulture));
         builder.Append(",");
-        builder.Append(data.timeCoin);
+        builder.Append(data.timeCoin.ToString(CultureInfo.InvariantCulture));
         builder.Append(",");
         builder.Append("'");
         builder.Append(Escape(data.skill));
@@ -122,15 +123,15 @@ public class PointTable : AbstractDbTable<PointData> {
 		builder.Append(" SET ");
 		builder.Append(COL_COIN);
 		builder.Append("=");
-        builder.Append(data.coin);
+        builder.Append(data.coin.ToString(CultureInfo.InvariantCulture));
         builder.Append(",");
         builder.Append(COL_TAP_COIN);
         builder.Append("=");
-        builder.Append(data.tapCoin);
+        builder.Append(data.tapCoin.ToString(CultureInfo.InvariantCulture));
         builder.Append(",");
         builder.Append(COL_TIME_COIN);
         builder.Append("=");
-        builder.Append(data.timeCoin);
+        builder.Append(data.timeCoin.ToString(CultureInfo.InvariantCulture));
         builder.Append(",");
         builder.Append(COL_DIAMOND);
         builder.Append("=");
@@ -175,7 +176,7 @@ public class PointTable : AbstractDbTable<PointData> {
         builder.Append(" SET ");
         builder.Append(COL_COIN);
         builder.Append("=");
-        builder.Append(data.coin);
+        builder.Append(data.coin.ToString(CultureInfo.InvariantCulture));
         builder.Append(" WHERE ");
         builder.Append(COL_ID);
         builder.Append("=");
@@ -207,7 +208,7 @@ public class PointTable : AbstractDbTable<PointData> {
         builder.Append(" SET ");
         builder.Append(COL_TAP_COIN);
         builder.Append("=");
-        builder.Append(data.tapCoin);
+        builder.Append(data.tapCoin.ToString(CultureInfo.InvariantCulture));
         builder.Append(" WHERE ");
         builder.Append(COL_ID);
         builder.Append("=");
@@ -240,7 +241,7 @@ public class PointTable : AbstractDbTable<PointData> {
         builder.Append(" SET ");
         builder.Append(COL_TIME_COIN);
         builder.Append("=");
-        builder.Append(data.timeCoin);
+        builder.Append(data.timeCoin.ToString(CultureInfo.InvariantCulture));
         builder.Append(" WHERE ");
         builder.Append(COL_ID);
         builder.Append("=");

@@ -302,16 +302,16 @@ public class TimeTable : AbstractDbTable<TimeData>
 
         data.id = GetIntValue(row, "id");
 
-        data.youtuber = GetIntValue(row, "youtuber");
-        data.millionaire = GetIntValue(row, "millionaire");
-        data.entertainer = GetIntValue(row, "entertainer");
+        data.youtuber = GetLongValue(row, "youtuber");
+        data.millionaire = GetLongValue(row, "millionaire");
+        data.entertainer = GetLongValue(row, "entertainer");
 
-        data.reset = GetIntValue(row, "reset");
-        data.lastUpdate = GetIntValue(row, "last_update");
-        data.lastLogin = GetIntValue(row, "last_login");
+        data.reset = GetLongValue(row, "reset");
+        data.lastUpdate = GetLongValue(row, "last_update");
+        data.lastLogin = GetLongValue(row, "last_login");
 
-        data.shopCoin = GetIntValue(row, "shop_coin");
-        data.shopDiamond = GetIntValue(row, "shop_diamond");
+        data.shopCoin = GetLongValue(row, "shop_coin");
+        data.shopDiamond = GetLongValue(row, "shop_diamond");
 
         return data;
     }

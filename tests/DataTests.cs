@@ -142,6 +142,17 @@ namespace Tests
                 Assert.Equal((1e15, 7.0, 0.5, 9L, "{\"skill\":[]}"), (point.coin, point.tapCoin, point.timeCoin, point.diamond, point.skill));
                 points.UpdateSkill(new PointData { id = 1, skill = "it's" });
                 Assert.Equal("it's", points.SelectFromPrimaryKey(1).skill);
+                // A device whose locale writes decimals with a comma.
+                var culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    points.Insert(new PointData { id = 2, coin = 1.5, tapCoin = 2.5, timeCoin = 0.25, diamond = 1, skill = "" });
+                    points.UpdateTimeCoin(new PointData { id = 2, timeCoin = 1.75 });
+                    PointData second = points.SelectFromPrimaryKey(2);
+                    Assert.Equal((1.5, 2.5, 1.75), (second.coin, second.tapCoin, second.timeCoin));
+                }
+                finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
                 TimeTable times = db.timeTable;
                 times.Update(new TimeData { id = 1, youtuber = 1, millionaire = 2, entertainer = 3, reset = 4, lastUpdate = 5, lastLogin = 6, shopCoin = 7, shopDiamond = 8 });
@@ -155,6 +166,9 @@ namespace Tests
                 times.UpdateLastLogin(new TimeData { id = 1, lastLogin = 16 });
                 times.UpdateShopCoin(new TimeData { id = 1, shopCoin = 17 });
                 times.UpdateShopDiamond(new TimeData { id = 1, shopDiamond = 18 });
+                times.UpdateReset(new TimeData { id = 1, reset = 1L << 32 });
+                Assert.Equal(1L << 32, times.SelectFromPrimaryKey(1).reset);
+                times.UpdateReset(new TimeData { id = 1, reset = 14 });
                 t = times.SelectFromPrimaryKey(1);
                 Assert.Equal(new long[] { 11, 12, 13, 14, 15, 16, 17, 18 }, new[] { t.youtuber, t.millionaire, t.entertainer, t.reset, t.lastUpdate, t.lastLogin, t.shopCoin, t.shopDiamond });
 
