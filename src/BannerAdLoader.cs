@@ -1,7 +1,8 @@
 /*
  * Keeps two banner views at the bottom of the screen: a standard-size footer and a
  * medium-rectangle banner for loading screens. Awake creates and hides both, and each starts
- * loading an ad at once. Show and Hide only toggle visibility and a showing flag. When the
+ * loading an ad at once; a second loader destroys itself without creating any, and OnDestroy
+ * destroys the views. Show and Hide only toggle visibility and a showing flag. When the
  * subscription edition is detected, nothing is created and every public call returns early, so the
  * null banners are never touched. After each hide the banner requests a new ad so the next Show
  * has fresh content, and any failed load is retried after retryInterval seconds.
@@ -51,6 +52,7 @@ public class BannerAdLoader : MonoBehaviour
 		else if (BannerAdLoader.instance != this)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
+			return;
 		}
 		if (SmartPassUtil.IsSmartPassApp())
 		{
@@ -60,6 +62,18 @@ public class BannerAdLoader : MonoBehaviour
 		this._footer.Hide();
 		this._loading = this.CreateBanner(BannerAdLoader.Type.Loading);
 		this._loading.Hide();
+	}
+
+	private void OnDestroy()
+	{
+		if (this._footer != null)
+		{
+			this._footer.Destroy();
+		}
+		if (this._loading != null)
+		{
+			this._loading.Destroy();
+		}
 	}
 
 	public void Show(BannerAdLoader.Type type)

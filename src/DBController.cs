@@ -28,6 +28,7 @@ public class DBController : MonoBehaviour, DatabaseListener
 			instance = this;
 		} else if (instance != this) {
 			Destroy(gameObject);    
+			return;
 		}
 		
 		DontDestroyOnLoad(gameObject);

@@ -36,6 +36,7 @@ public class LoadingController : MonoBehaviour
       instance = this;
     } else if (instance != this) {
       Destroy(gameObject);    
+      return;
     }
     
     _adLoading = GameObject.Find("LoadingCanvas/AdLoading");

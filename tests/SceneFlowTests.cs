@@ -155,6 +155,14 @@ namespace Tests
                 Assert.False(Active("LoadingCanvas/AdLoading"));
                 Assert.Contains(Text("LoadingCanvas/SmartPassLoading/Tips/Text"), MasterDataRepository.GetInstance().GetTipsList());
                 Assert.Empty(Runtime.Errors);
+
+                // A second Start scene: its loading controller and banner loader give way to the kept ones.
+                int banners = h.Log.ToString().Split('\n').Count(l => l.StartsWith("[Ad] banner"));
+                SceneManager.LoadScene("Start");
+                h.Do("wait 0.1");
+                Assert.True(LoadingController.GetInstance().isActiveAndEnabled);
+                Assert.True(Active("LoadingCanvas/SmartPassLoading"));
+                Assert.Equal(banners, h.Log.ToString().Split('\n').Count(l => l.StartsWith("[Ad] banner")));
             }
         }
 
