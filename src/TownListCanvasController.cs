@@ -373,13 +373,19 @@ public class TownListCanvasController : MonoBehaviour
                 ShowMainSceneAtAd();
             });
         }
+        else
+        {
+            GameObject.Find("DetailCanvas/NewTownButton").GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/button1_disabled");
+            GameObject.Find("DetailCanvas/NewTownButton/Text").GetComponent<Text>().color = new Color(161f / 255f, 191f / 255f, 200 / 255f);
+        }
 
         // 作った町画面を作成
         RectTransform content = GameObject.Find("DetailCanvas/ScrollView/Viewport/Content").GetComponent<RectTransform>();
         float spaceY = content.GetComponent<VerticalLayoutGroup>().spacing;
         float prefabheight = listPanelPrefab.GetComponent<LayoutElement>().preferredHeight;
-        // Height counts one spacing per panel but ignores the dot bars added after each panel.
-        float contentHeight = (prefabheight + spaceY) * areaDatas.Count;
+        float dotBarHeight = horizontalDotBarPrefab.GetComponent<LayoutElement>().preferredHeight;
+        // Height counts each panel and the dot bar added after it, with one spacing each.
+        float contentHeight = (prefabheight + spaceY + dotBarHeight + spaceY) * areaDatas.Count;
         content.sizeDelta = new Vector2(0, contentHeight);
 
         areaDatas.ForEach(x =>

@@ -111,6 +111,8 @@ namespace Tests
                 Assert.Equal("1/4", second.Find("TownSelectButton/CountText").GetComponent<Text>().text);
                 Assert.True(Active(Detail + "/ListPanel/SelectImage"));
                 Assert.False(second.Find("SelectImage").gameObject.activeSelf);
+                // Each copy is a panel and a dot bar, each with its spacing.
+                Assert.Equal(2 * (120 + 10 + 4 + 10), Host.FindAny(Detail).GetComponent<RectTransform>().sizeDelta.y);
 
                 h.Do("call UIManager TownListCanvasController.HideDetail");
                 Assert.True(Active("ListCanvas"));

@@ -20,7 +20,9 @@ namespace Player
             listPanel.transform.Find("SelectImage");
             Set(controller, "townButtonPrefab", townButton);
             Set(controller, "listPanelPrefab", listPanel);
-            Set(controller, "horizontalDotBarPrefab", Prefab("HorizontalDotBar"));
+            var dotBar = Prefab("HorizontalDotBar");
+            dotBar.GetComponent<LayoutElement>().preferredHeight = 4;
+            Set(controller, "horizontalDotBarPrefab", dotBar);
             Set(controller, "selectImagePrefab", Prefab("SelectImage"));
 
             Obj("ListCanvas/ScrollView/Viewport/Content").AddComponent<GridLayoutGroup>().spacing = new Vector2(20, 20);
