@@ -187,7 +187,8 @@ namespace Tests
             TalsaRa.SceneManager.RequestScene(ProjectScene.Main,
                 new SceneChangeParms().OnUpdate(p => progress.Add(p)).OnComplete(() => completes++).SwitchWaitCompleteMode());
             Assert.True(TalsaRa.SceneManager.IsChangeScene());
-            TalsaRa.SceneManager.RequestScene(ProjectScene.Setting);
+            int refused = 0;
+            TalsaRa.SceneManager.RequestScene(ProjectScene.Setting, new SceneChangeParms().OnComplete(() => refused++));
             Assert.Contains("SceneManager: changing Main now, so cant change Setting", Runtime.Errors);
 
             Runtime.Run(1);
@@ -211,6 +212,7 @@ namespace Tests
             Assert.NotNull(GameObject.Find("SceneSetting"));
             Assert.NotNull(GameObject.Find("SceneMain"));
             Assert.Equal(1, completes);
+            Assert.Equal(0, refused);
             Assert.Equal(ProjectScene.Main, manager.PrevScene);
             Assert.Equal(ProjectScene.Setting, manager.CurrentScene);
         }
@@ -320,6 +322,10 @@ namespace Tests
         public void QualityManagerRatesTheApiLevel()
         {
             // The phone reports API-28.
+            Assert.Equal(Quality.HIGH, QualityManager.QualityLevel);
+            // An OS string without an API level.
+            Runtime.OperatingSystem = "iOS 12.1";
+            QualityManager.SetQualityMaxDevice(QualityMaxDeviceType.IPHONE_5);
             Assert.Equal(Quality.HIGH, QualityManager.QualityLevel);
         }
 

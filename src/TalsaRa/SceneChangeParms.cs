@@ -2,7 +2,7 @@
  * Collects options for one scene change through chained calls: progress and completion callbacks,
  * additive loading, and waiting for SceneManager.Complete. The callbacks are added to the
  * SceneManager singleton's shared events as soon as they are set, and SceneManager calls Clear
- * after the load to remove them.
+ * after the load, or when it refuses the request, to remove them.
  */
 using UnityEngine;
 

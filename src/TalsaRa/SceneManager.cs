@@ -180,6 +180,7 @@ namespace TalsaRa
 			if(_changing)
 			{
 				Debug.LogError("SceneManager: changing " + _targetScene + " now, so cant change " + targetScenes);
+				parms.Clear();
                 return;
 			}
 

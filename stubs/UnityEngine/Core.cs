@@ -126,7 +126,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string operatingSystem { get { return "Android OS 9 / API-28 (PPR1.180610.011)"; } }
+        public static string operatingSystem { get { return Runtime.OperatingSystem; } }
         public static string deviceModel { get { return "StandIn Phone"; } }
         public static string deviceUniqueIdentifier { get { return "0000"; } }
         public static int systemMemorySize { get { return 4096; } }

@@ -35,6 +35,9 @@ namespace StandIn
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested;
         public static string DataPath, ContentPath = AppContext.BaseDirectory;
+        /// <summary>What SystemInfo.operatingSystem reports: the Android phone, unless a test says otherwise.</summary>
+        public const string Android = "Android OS 9 / API-28 (PPR1.180610.011)";
+        public static string OperatingSystem = Android;
 
         /// <summary>Forgets every object and static engine state, for a fresh start.</summary>
         public static void Reset()
@@ -42,7 +45,7 @@ namespace StandIn
             foreach (var r in Roots) DoDestroy(r);
             roots.Clear(); coroutines.Clear(); destroyQueue.Clear(); batch = null;
             Frame = 0; ScaledTime = UnscaledTime = 0; DeltaTime = FrameTime; Time.timeScale = 1;
-            ActiveScene = ""; PendingScene = null; PendingOperation = null; QuitRequested = false;
+            ActiveScene = ""; PendingScene = null; PendingOperation = null; QuitRequested = false; OperatingSystem = Android;
             Errors.Clear(); Input.Reset(); Resources.Reset(); PlayerPrefs.Reset(); GUI.Drawn.Clear();
         }
 
