@@ -7,7 +7,8 @@ using System.Text;
 namespace TalsaRa
 {
 	/// <summary>
-	/// Static file helpers; most read and write errors are logged and swallowed rather than thrown.
+	/// Static file helpers; most read and write errors are logged rather than thrown, and reported
+	/// by a null read or a false write.
 	/// </summary>
 	public class FileUtil 
 	{
@@ -39,18 +40,19 @@ namespace TalsaRa
 		}
 
 		/// <summary>
-		/// Creates the parent directory first; a write failure is only logged, so callers cannot
-		/// tell it failed.
+		/// Creates the parent directory first; a write failure is logged and returns false.
 		/// </summary>
-		public static void WriteText(string path, string txt, Encoding encoding) {
+		public static bool WriteText(string path, string txt, Encoding encoding) {
 			CreateDirectory(path);
 
 			try {
 				File.WriteAllText(path, txt, encoding);
+				return true;
 			}
 			catch(Exception e){
 				Debug.Log(e.StackTrace);
 			}
+			return false;
 		}
 
 		/// <summary>
@@ -71,22 +73,25 @@ namespace TalsaRa
 		}
 
 		/// <summary>
-		/// Null or empty arrays are skipped, so no empty file is ever written here.
+		/// Null or empty arrays are skipped, so no empty file is ever written here. Returns whether
+		/// the file was written.
 		/// </summary>
-		public static void WriteBytes(string filePath, byte[] bytes) {
+		public static bool WriteBytes(string filePath, byte[] bytes) {
 			if(bytes == null || bytes.LongLength <= 0) {
-				return;
+				return false;
 			} 
 
 			CreateDirectory(filePath);
 
 			try {
 				File.WriteAllBytes(filePath, bytes);
+				return true;
 			}
 			catch(Exception e){
 				Debug.LogError(e.StackTrace);
 				Debug.LogError("filePath:" + filePath);
 			}
+			return false;
 		}
 
 		public static byte[] ReadBytes(string filePath) {
