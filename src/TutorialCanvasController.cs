@@ -143,7 +143,7 @@ public class TutorialCanvasController : MonoBehaviour
 
     public void OnClickCheck()
     {
-        if (isCheck == true)
+        if (isCheck)
         {
             GameObject.Find("Canvas/Background/Agreement/Check").GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/off");
             GameObject.Find("Canvas/Background/Agreement/Button").GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/button1_disabled");
@@ -163,7 +163,7 @@ public class TutorialCanvasController : MonoBehaviour
     public void StartGame()
     {
         // Start is ignored while the agreement is unticked.
-        if (isCheck == false)
+        if (!isCheck)
         {
             return;
         }

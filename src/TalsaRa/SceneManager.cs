@@ -151,7 +151,7 @@ namespace TalsaRa
 
 			if(parms.IsWaitComplete)
 			{
-				while(_complete == false)
+				while(!_complete)
 				{
 					yield return 0;
 				}

@@ -311,7 +311,7 @@ namespace TalsaRa
 	        // Any one voice layer playing is enough to start ducking the music.
 	        for(int i = 0; i < _voiceObjectList.Length; i ++)
 	        {
-	        	if(_voiceObjectList[i].Source.isPlaying == true)
+	        	if(_voiceObjectList[i].Source.isPlaying)
 	        	{
 	        		isPlayingVoice = true;
 	        		break;
@@ -319,7 +319,7 @@ namespace TalsaRa
 	        }
 	        
 	        // 音を下げる処理
-	        if(isPlayingVoice == true)
+	        if(isPlayingVoice)
 	        {
 				// The scale moves by 1 per BGM_VOLUME_MULTIPLY_IN_VOICE_SPEED seconds. With the
 				// default 0.2, music fully ducks or fully recovers in 0.2 s.
@@ -421,7 +421,7 @@ namespace TalsaRa
 	        AudioDefine ac;
 	        // Only clips already registered by LoadBGMFile can be set. An unknown name logs an
 	        // error and leaves the source with no current define.
-	        if (_bgmClip.TryGetValue(shortName, out ac) == true)
+	        if (_bgmClip.TryGetValue(shortName, out ac))
 	        {
 				_onBgmEnd = onBgmEnd;
 				bgmSource.clip = ac.clip;
@@ -679,7 +679,7 @@ namespace TalsaRa
 	    }
 	    bool _IsPlayBGM(string shortName)
 	    {
-			if(_IsPlayBGM() == false){return false;}
+			if(!_IsPlayBGM()){return false;}
 			// Reached only while playing, and a playing track always has a define set in this
 			// flow.
 			return _currentBgmDefine.shortName == shortName;
@@ -746,7 +746,7 @@ namespace TalsaRa
 		void _PlayBGMFadeIn(bool isLoop, float interval)
 	    {
 			// When music is already playing, it is not restarted. Only the fade state is reset.
-			if(_IsPlayBGM() == false)
+			if(!_IsPlayBGM())
 			{
 				_PlayBGM(isLoop);
 				// Set straight to 0 so the first frame doesn't play at full volume before Update
@@ -779,7 +779,7 @@ namespace TalsaRa
 	    {
 			// When a different track or no track is playing, this loads and starts the named
 			// track. The same track is left playing.
-			if(_IsPlayBGM(shortName) == false)
+			if(!_IsPlayBGM(shortName))
 			{
 				_PlayBGM(shortName, isLoop, unLoadAllBgm);
 				bgmSource.volume = 0.0f;
