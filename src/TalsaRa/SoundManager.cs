@@ -130,7 +130,7 @@ namespace TalsaRa
 			_seObjectList = new SoundObject[SE_LAYER_MAX];
 			for(int i = 0; i < SE_LAYER_MAX; i ++)
 			{
-				_seObjectList[i] = CreateSoundObject("" + "SE" + i);
+				_seObjectList[i] = CreateSoundObject("SE" + i);
 			}
 			
 		  //////////////////////
@@ -141,7 +141,7 @@ namespace TalsaRa
 			_voiceObjectList = new SoundObject[VOICE_LAYER_MAX];
 			for(int i = 0; i < VOICE_LAYER_MAX; i ++)
 			{
-				_voiceObjectList[i] = CreateSoundObject("" + "Voice" + i);
+				_voiceObjectList[i] = CreateSoundObject("Voice" + i);
 			}
 	
 			DontDestroyOnLoad(gameObject);
@@ -153,14 +153,14 @@ namespace TalsaRa
 	     * ゲームオブジェクト生成
 	     * 
 	     * @brief	ゲームオブジェクト生成
-	     * @param	souceName:作成するゲームオブジェクト名
+	     * @param	objectName:作成するゲームオブジェクト名
 	     * @retval	作成したゲームオブジェクト
 	    */
-	    SoundObject CreateSoundObject(string souceName)
+	    SoundObject CreateSoundObject(string objectName)
 	    {
 	    	// The object is parented under the manager, so it shares the manager's lifetime and
 	    	// DontDestroyOnLoad.
-	    	GameObject go = new GameObject(souceName);
+	    	GameObject go = new GameObject(objectName);
 			go.transform.parent = transform;
 			
 	        // Source must be set before Volume is used, because the Volume setter writes to
@@ -418,13 +418,13 @@ namespace TalsaRa
 			if(IsPlayBGM()){
 				_StopBGM();
 			}
-	        AudioDefine ac;
+	        AudioDefine define;
 	        // Only clips already registered by LoadBGMFile can be set. An unknown name logs an
 	        // error and leaves the source with no current define.
-	        if (_bgmClip.TryGetValue(shortName, out ac))
+	        if (_bgmClip.TryGetValue(shortName, out define))
 	        {
 				_onBgmEnd = onBgmEnd;
-				bgmSource.clip = ac.clip;
+				bgmSource.clip = define.clip;
 				bgmSource.time = time;
 				// loop is always reset here; the play call decides it later.
 				bgmSource.loop = false;
@@ -432,7 +432,7 @@ namespace TalsaRa
 				// Each newly set track starts at full relative volume, which wipes out any earlier
 				// SetBGMVolume.
 				_SetBGMVolume(1.0f);
-				_currentBgmDefine = ac;
+				_currentBgmDefine = define;
 	        }
 	        else
 	        {
@@ -474,8 +474,8 @@ namespace TalsaRa
 	        if(_define == null) {return;}
 	        
 	        // テーブルからリソースを取得
-	        SoundDefine.BGM table = _define.bgm.Find(x => x.name == shortName);
-	        if(table == null)
+	        SoundDefine.BGM bgm = _define.bgm.Find(x => x.name == shortName);
+	        if(bgm == null)
 	        {
 				Debug.LogError(shortName + " bgm group is not contains in sound define.");
 				return;
@@ -483,7 +483,7 @@ namespace TalsaRa
 	                
 			// The clip is registered under the define's name, which is also the key that PlayBGM,
 			// SetBGMFile and UnLoadBGMFile look up.
-			_LoadBGMFile(new AudioDefine(table.name, Resources.Load<AudioClip>(table.fileName), table.loopSTime, table.loopETime));
+			_LoadBGMFile(new AudioDefine(bgm.name, Resources.Load<AudioClip>(bgm.fileName), bgm.loopSTime, bgm.loopETime));
 		}
 		
 	    public static void LoadBGMFile(AudioGroupDefine group)
@@ -520,13 +520,13 @@ namespace TalsaRa
 		
 		void _UnLoadBGMFile(string shortName)
 		{
-	        AudioDefine ac;
-	        if (_bgmClip.TryGetValue(shortName, out ac))
+	        AudioDefine define;
+	        if (_bgmClip.TryGetValue(shortName, out define))
 	        {
 				// Removes the entry before unloading, so the dictionary never holds an unloaded
 				// clip.
 				_bgmClip.Remove(shortName);
-				Resources.UnloadAsset(ac.clip);
+				Resources.UnloadAsset(define.clip);
 	        }
 	        else
 	        {
@@ -554,8 +554,8 @@ namespace TalsaRa
 	        
 			// Unloading every registered clip frees memory, including the clip currently on the
 			// source if it was registered.
-			foreach(var ac in _bgmClip){
-				Resources.UnloadAsset(ac.Value.clip);
+			foreach(var pair in _bgmClip){
+				Resources.UnloadAsset(pair.Value.clip);
 			}
 	        _bgmClip.Clear();
 	    }
@@ -839,8 +839,7 @@ namespace TalsaRa
 				var clip = Resources.Load<AudioClip>(se.fileName);
 		        // SE clips use their full length as the loop range. The clip must exist, because a
 		        // missing file stops here when clip.length is read.
-		        AudioDefine d = new AudioDefine(se.name, clip, 0.0f, clip.length);
-		        list.Add(d);
+		        list.Add(new AudioDefine(se.name, clip, 0.0f, clip.length));
 		    }
 		    // The group is built at runtime and hidden from scene saving and unloading.
 		    var define = ScriptableObject.CreateInstance<AudioGroupDefine>();
@@ -912,9 +911,9 @@ namespace TalsaRa
 	        if(_seGroup == null){return;}
 	        // Iterates over a copy of the keys, because _UnLoadSEGroup removes entries, and
 	        // changing a Dictionary during foreach throws.
-	        foreach(var data in new List<string>(_seGroup.Keys))
+	        foreach(var groupName in new List<string>(_seGroup.Keys))
 			{
-	            _UnLoadSEGroup(data);
+	            _UnLoadSEGroup(groupName);
 	        }
 	    }
 		
