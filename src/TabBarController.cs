@@ -368,7 +368,7 @@ public class TabBarController : MonoBehaviour {
 
 		// The slot-limit and coin checks run before the lock check. Any one of them failing
 		// silently leaves the tap with no effect.
-		if((areaController.GetBuildingCount() >= town.structure)) {
+		if(areaController.GetBuildingCount() >= town.structure) {
 			return;
 		}
 
@@ -493,8 +493,8 @@ public class TabBarController : MonoBehaviour {
 		Shop shop = repository.GetShop(shopCode);
 
 		// お金計算
-		double tapCoin = PointController.GetInstance().GetTimeCoin();
-		double give = (tapCoin * shop.time) + 100;
+		double timeCoinRate = PointController.GetInstance().GetTimeCoin();
+		double give = (timeCoinRate * shop.time) + 100;
 		PointController.GetInstance().IncreaseCoin(give);
 		PointController.GetInstance().DecreaseDiamond(shop.value);
 
@@ -557,8 +557,8 @@ public class TabBarController : MonoBehaviour {
 				// becomes usable again. For example, 1000 + 600 at a current time of 1300 leaves
 				// 300 seconds.
 				long availableTime = timeController.GetSkillTime(limitSkill.id) + limitSkill.interval;
-				long effectLeftTime = availableTime - unixTime;
-				skillPanel.transform.Find(limitSkill.id + "Button/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(effectLeftTime);
+				long intervalLeftTime = availableTime - unixTime;
+				skillPanel.transform.Find(limitSkill.id + "Button/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(intervalLeftTime);
 				skillPanel.transform.Find(limitSkill.id + "Button/Image/LabelText").GetComponent<Text>().text = "待機中";
 				skillPanel.transform.Find(limitSkill.id + "Button/Image/LabelText").GetComponent<Text>().color = new Color(0.43f, 0.56f, 0.59f);
 				skillPanel.transform.Find(limitSkill.id + "Button/Image").GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 0.11f);
@@ -575,8 +575,8 @@ public class TabBarController : MonoBehaviour {
 			// The reset skill has a fixed 7200-second cooldown (two hours) instead of a
 			// master-data interval.
 			long availableTime = timeController.GetSkillTime("reset") + 7200L;
-			long effectLeftTime = availableTime - unixTime;
-			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(effectLeftTime);
+			long intervalLeftTime = availableTime - unixTime;
+			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(intervalLeftTime);
 			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().fontSize = 14;
 			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().color = new Color(0.43f, 0.56f, 0.59f);
 			skillPanel.transform.Find("resetButton/Image/LabelText").GetComponent<Text>().text = "待機中";
@@ -699,7 +699,7 @@ public class TabBarController : MonoBehaviour {
 		int limitSkillCount = limitSkillList.Length;
 		RectTransform contents = GameObject.Find("MenuCanvas/Background/ScrollView/Viewport/Content").GetComponent<RectTransform>();
 		float spacing = contents.GetComponent<VerticalLayoutGroup>().spacing;
-		float limitSkillItemHeight = limitSkillPanelPrefab.GetComponent<LayoutElement>().preferredHeight;
+		float limitSkillPanelHeight = limitSkillPanelPrefab.GetComponent<LayoutElement>().preferredHeight;
 		float skillItemHeight = skillButtonPrefab.GetComponent<LayoutElement>().preferredHeight;
 		float skillPanelHeight = skillPanelPrefab.GetComponent<LayoutElement>().preferredHeight;
 		float skillListTitleHeight = skillListTitlePrefab.GetComponent<LayoutElement>().preferredHeight;
@@ -707,7 +707,7 @@ public class TabBarController : MonoBehaviour {
 		// The Content height is set by hand from prefab preferred heights. Separators are not
 		// counted. For example, a panel of 300, 5 skills of 120, a title of 60, 3 panels of 150
 		// and spacing 10 gives 310 + 650 + 70 + 480 = 1510.
-		float height = limitSkillItemHeight + spacing;
+		float height = limitSkillPanelHeight + spacing;
 		height += (skillItemHeight+spacing) * skillCount;
 		height += (skillListTitleHeight + spacing);
 		height += (skillPanelHeight+spacing) * limitSkillCount;
@@ -756,8 +756,8 @@ public class TabBarController : MonoBehaviour {
 				skillPanel.transform.Find(limitSkill.id + "Button").GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/UI/skill_oval_jatsudou");
 			} else if(timeController.IsSkillInterval(limitSkill.id)) {
 				long availableTime = timeController.GetSkillTime(limitSkill.id) + limitSkill.interval;
-				long effectLeftTime = availableTime - unixTime;
-				skillPanel.transform.Find(limitSkill.id + "Button/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(effectLeftTime);
+				long intervalLeftTime = availableTime - unixTime;
+				skillPanel.transform.Find(limitSkill.id + "Button/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(intervalLeftTime);
 				skillPanel.transform.Find(limitSkill.id + "Button/Image/LabelText").GetComponent<Text>().text = "待機中";
 				skillPanel.transform.Find(limitSkill.id + "Button/Image/LabelText").GetComponent<Text>().color = new Color(0.43f, 0.56f, 0.59f);
 				skillPanel.transform.Find(limitSkill.id + "Button/Image").GetComponent<Image>().color = new Color(1.0f, 1.0f, 1.0f, 0.11f);
@@ -777,8 +777,8 @@ public class TabBarController : MonoBehaviour {
 
 		if(timeController.IsSkillInterval("reset")) {
 			long availableTime = timeController.GetSkillTime("reset") + 7200L;
-			long effectLeftTime = availableTime - unixTime;
-			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(effectLeftTime);
+			long intervalLeftTime = availableTime - unixTime;
+			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().text = TimeUtil.ChangeFormat(intervalLeftTime);
 			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().fontSize = 14;
 			skillPanel.transform.Find("resetButton/Image/TimeText").GetComponent<Text>().color = new Color(0.43f, 0.56f, 0.59f);
 			skillPanel.transform.Find("resetButton/Image/LabelText").GetComponent<Text>().text = "待機中";
