@@ -19,7 +19,7 @@ namespace TalsaRa
 		/// Starts at int.MinValue so the first id is int.MinValue + 1 and ids count up through the
 		/// whole int range before repeating.
 		/// </summary>
-		private int _callCount = int.MinValue;
+		private int _lastCallId = int.MinValue;
 
 		/// <summary>
 		/// 指定した時間経過後に内部関数を呼びます。
@@ -105,15 +105,15 @@ namespace TalsaRa
 
 			// Incremented before the coroutine starts so the coroutine and the returned id share
 			// the same value.
-			++_callCount;
+			++_lastCallId;
 
 			if (isRealtime)
 			{
-				executor.StartCoroutine(_DelayCallCoroutine(new WaitForSecondsRealtime(delay), action, _callCount));
+				executor.StartCoroutine(_DelayCallCoroutine(new WaitForSecondsRealtime(delay), action, _lastCallId));
 			}
 			else
 			{
-				executor.StartCoroutine(_DelayCallCoroutine(new WaitForSeconds(delay), action, _callCount));
+				executor.StartCoroutine(_DelayCallCoroutine(new WaitForSeconds(delay), action, _lastCallId));
 			}
 
 
@@ -122,8 +122,8 @@ namespace TalsaRa
 			if (!executor.gameObject.activeInHierarchy)
 				return null;
 
-			_callIds.Add(_callCount);
-			return _callCount;
+			_callIds.Add(_lastCallId);
+			return _lastCallId;
 		}
 
 		private void _CancelCall(int? callId)

@@ -132,8 +132,8 @@ namespace TalsaRa
 			return fi.Length;
 		}
 
-		public static bool DirExists(string filePath) {
-			return Directory.Exists(filePath);
+		public static bool DirExists(string dirPath) {
+			return Directory.Exists(dirPath);
 		}
 
 		/// <summary>

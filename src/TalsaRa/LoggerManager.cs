@@ -295,7 +295,7 @@ namespace TalsaRa
 				{
 					// Created lazily and bound to the singleton instance at that moment. If the
 					// singleton is later recreated, this handler still points at the old manager.
-					_logger = new UnityEngine.Logger(new TalsaRaLogger(MonoBehaviourSingleton<LoggerManager>.Instance));
+					_logger = new UnityEngine.Logger(new TalsaRaLogger(Instance));
 					_logger.logEnabled = true;
 				}
 				return _logger;
@@ -333,7 +333,7 @@ namespace TalsaRa
 		{
 			// Every caller gets the same counter object back, so each using-block must dispose
 			// exactly once. An extra Dispose is clamped at zero rather than going negative.
-			return MonoBehaviourSingleton<LoggerManager>.Instance._encryptScope.StartScope();
+			return Instance._encryptScope.StartScope();
 		}
 
 		/// <summary>

@@ -314,7 +314,7 @@ namespace TalsaRa
 				return null;
 
 			Type type = original.GetType();
-			Component copy = (Component)target.AddComponent(type);
+			Component copy = target.AddComponent(type);
 			// Only public fields are copied, private serialized fields are not. References are
 			// copied shallowly, and if the type cannot be added AddComponent returns null.
 			FieldInfo[] fields = type.GetFields();

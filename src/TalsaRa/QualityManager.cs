@@ -43,16 +43,16 @@ namespace TalsaRa
 		{
 			// OSのバージョン情報を取得
 			string osInfo = SystemInfo.operatingSystem;
-			int apiLev = osInfo.IndexOf("API-");
+			int apiIndex = osInfo.IndexOf("API-");
 			// An OS string without an API level, as on iOS, gets HIGH like a device type without
 			// its own case.
-			if (apiLev < 0)
+			if (apiIndex < 0)
 			{
 				return Quality.HIGH;
 			}
 			// Reads the two characters after "API-" in the OS string; "API-15" gives 15, which
 			// falls in the MEDIUM range of 11 to 17.
-			int version = int.Parse(osInfo.Substring(apiLev + 4, 2));
+			int version = int.Parse(osInfo.Substring(apiIndex + 4, 2));
 
 			if (version < 11)
 			{

@@ -45,7 +45,7 @@ namespace TalsaRa
 			// the one this object is passed to.
 			if(_onUpdate != null)
 			{
-				MonoBehaviourSingleton<SceneManager>.Instance.updateEvent += _onUpdate; 
+				SceneManager.Instance.updateEvent += _onUpdate; 
 			}
 			return this;
 		}
@@ -55,7 +55,7 @@ namespace TalsaRa
 			_onComplete = e;
 			if(_onComplete != null)
 			{
-				MonoBehaviourSingleton<SceneManager>.Instance.completeEvent += _onComplete; 
+				SceneManager.Instance.completeEvent += _onComplete; 
 			}
 
 			return this;
@@ -86,12 +86,12 @@ namespace TalsaRa
 		{
 			if(_onUpdate != null) 
 			{
-				MonoBehaviourSingleton<SceneManager>.Instance.updateEvent -= _onUpdate;
+				SceneManager.Instance.updateEvent -= _onUpdate;
 			}
 				
 			if(_onComplete != null) 
 			{
-                MonoBehaviourSingleton<SceneManager>.Instance.completeEvent -= _onComplete;
+                SceneManager.Instance.completeEvent -= _onComplete;
 			}
 		}
 	}

@@ -175,32 +175,32 @@ namespace TalsaRa
             }
 		}
 
-		void _RequestScene(ProjectScene targetScenes,SceneChangeParms parms)
+		void _RequestScene(ProjectScene targetScene,SceneChangeParms parms)
 		{
 			if(_changing)
 			{
-				Debug.LogError("SceneManager: changing " + _targetScene + " now, so cant change " + targetScenes);
+				Debug.LogError("SceneManager: changing " + _targetScene + " now, so cant change " + targetScene);
 				parms.Clear();
                 return;
 			}
 
 			// A request for the current scene only logs a warning; the scene is still loaded
 			// again.
-			if(_currentScene == targetScenes)
+			if(_currentScene == targetScene)
 			{
 				Debug.LogWarning("SceneManager: targetScene is same current scene");
 			}
 
 			_changing = true;
 
-			_targetScene = targetScenes;
+			_targetScene = targetScene;
 
 			StartCoroutine( LoadNextScene(parms) );
 		}
 
 		public static bool IsChangeScene()
 		{
-			return MonoBehaviourSingleton<SceneManager>.Instance._changing;
+			return Instance._changing;
 		}
 
         /// <summary>
@@ -210,22 +210,22 @@ namespace TalsaRa
 		{
 			// Logs an error but still sets the flag, which then lets the next waiting change pass
 			// at once.
-			if( ! MonoBehaviourSingleton<SceneManager>.Instance._changing)
+			if( ! Instance._changing)
 			{
 				Debug.LogError("not changing scene");
 			}
 
- 			MonoBehaviourSingleton<SceneManager>.Instance._complete = true;
+ 			Instance._complete = true;
 		}
 
 		public static void RequestScene(ProjectScene targetScene)
 		{
-			MonoBehaviourSingleton<SceneManager>.Instance._RequestScene(targetScene,new SceneChangeParms());
+			Instance._RequestScene(targetScene,new SceneChangeParms());
 		}
 
 		public static void RequestScene(ProjectScene targetScene,SceneChangeParms parms)
 		{	
-			MonoBehaviourSingleton<SceneManager>.Instance._RequestScene(targetScene,parms);
+			Instance._RequestScene(targetScene,parms);
 		}
 	}
 }

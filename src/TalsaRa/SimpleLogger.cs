@@ -41,7 +41,7 @@ namespace TalsaRa
 
 		public static void Log(object message)
 		{
-			MonoBehaviourSingleton<SimpleLogger>.Instance._Log(message);
+			Instance._Log(message);
 		}
 	}
 }

@@ -163,7 +163,6 @@ namespace TalsaRa.MemorySweeper
 
 		public static bool IsPrimitive(Type type)
 		{
-			const bool yes = true;
 			if(_primitiveTypes == null) _Initialize();
 
 			for(int i = 0, count = _primitiveTypes.Length; i < count; ++i)
@@ -175,7 +174,7 @@ namespace TalsaRa.MemorySweeper
 
 			var underlyingType = Nullable.GetUnderlyingType(type);
 
-			if(underlyingType != null && underlyingType.IsEnum == yes)
+			if(underlyingType != null && underlyingType.IsEnum)
 			{
 				return true;
 			}
