@@ -90,16 +90,16 @@ public abstract class OperationQueue<K,V>
 
     protected EnqueueOperation EnqueueNew(K k, OnDidProcessHandler h)
     {
-        List<EnqueueOperation> value = null;
+        List<EnqueueOperation> ops = null;
         EnqueueOperation enqueueOperation = null;
         if (h != null)
         {
-            value = new List<EnqueueOperation>(1);
+            ops = new List<EnqueueOperation>(1);
             enqueueOperation = new EnqueueOperation(h);
-            value.Add(enqueueOperation);
+            ops.Add(enqueueOperation);
         }
         // A null list is stored when no callback is given, so ProcessHandlers must accept null.
-        _keys[k] = value;
+        _keys[k] = ops;
         _queue.Add(k);
         return enqueueOperation;
     }
@@ -152,12 +152,12 @@ public abstract class OperationQueue<K,V>
 
     protected void Dequeue()
     {
-        K arg = _queue[0];
+        K k = _queue[0];
         _queue.RemoveAt(0);
         _simultaneous++;
         // The subclass may call FinishProcess synchronously here, which re-enters Process; the
         // loop condition is read again after each call.
-        Process(arg);
+        Process(k);
     }
 
     protected abstract void Process(K k);
@@ -189,10 +189,10 @@ public abstract class OperationQueue<K,V>
     /// </summary>
     protected virtual uint ProcessHandlers(List<EnqueueOperation> ops, K k, V v)
     {
-        uint num = 0u;
+        uint count = 0u;
         if (OnDidProcess != null)
         {
-            num += (uint)1;
+            count += 1;
             OnDidProcess(k, v);
         }
         if (ops != null)
@@ -202,11 +202,11 @@ public abstract class OperationQueue<K,V>
                 EnqueueOperation enqueueOperation = ops[i];
                 if (enqueueOperation != null && enqueueOperation.handler != null)
                 {
-                    num += (uint)1;
+                    count += 1;
                     enqueueOperation.handler(k, v);
                 }
             }
         }
-        return num;
+        return count;
     }
 }
