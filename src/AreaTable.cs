@@ -48,12 +48,12 @@ public class AreaTable : AbstractDbTable<AreaData> {
     /// </summary>
     public override void MargeData(ref SqliteDatabase oldDb)
     {
-        AreaTable table = new AreaTable(ref oldDb);
-        List<AreaData> newDataList = table.SelectAll();
-        foreach (AreaData newData in newDataList)
+        AreaTable oldTable = new AreaTable(ref oldDb);
+        List<AreaData> oldDataList = oldTable.SelectAll();
+        foreach (AreaData data in oldDataList)
         {
-            this.Insert(newData);
-            this.Update(newData);
+            this.Insert(data);
+            this.Update(data);
         }
     }
     #endregion

@@ -66,9 +66,8 @@ public class DBController : MonoBehaviour, DatabaseListener
 			// with JsonUtility.FromJson<UserSkill>.
 			string skill = "{\"skill\":[";
 			for (var i = 0; i < skills.Length; i++) {
-				Skill _skill = skills[i];
-				string addSkill = JsonUtility.ToJson(new Skills{ code = _skill.id, level = 1 });
-				skill += addSkill;
+				Skill masterSkill = skills[i];
+				skill += JsonUtility.ToJson(new Skills{ code = masterSkill.id, level = 1 });
 
 				if (i + 1 < skills.Length) {
 					skill += ",";

@@ -39,19 +39,19 @@ public class Database
     private static IEnumerator GetNewDbVersion(string fileName)
     {
         var filePath = Path.Combine(Application.streamingAssetsPath, fileName);
-        string ret;
+        string versionText;
         // A path with a scheme is treated as a URL and fetched with WWW because File cannot read
         // it; other paths are read directly.
         if (filePath.Contains("://")) {
             var www = new WWW(filePath);
             yield return www;
-            ret = www.text;
+            versionText = www.text;
         } else {
-            ret = File.ReadAllText(filePath);
+            versionText = File.ReadAllText(filePath);
         }
         // The file must hold only an integer, with surrounding whitespace allowed; int.Parse
         // throws otherwise, and the database is then never opened.
-        Instance.OnGetNewDbVersion(int.Parse(ret));
+        Instance.OnGetNewDbVersion(int.Parse(versionText));
     }
     private void OnGetNewDbVersion(int newDbVersion)
     {

@@ -47,12 +47,12 @@ public class PointTable : AbstractDbTable<PointData> {
 	/// </summary>
 	public override void MargeData(ref SqliteDatabase oldDb)
 	{
-		PointTable table = new PointTable(ref oldDb);
-		List<PointData> newDataList = table.SelectAll();
-		foreach (PointData newData in newDataList)
+		PointTable oldTable = new PointTable(ref oldDb);
+		List<PointData> oldDataList = oldTable.SelectAll();
+		foreach (PointData data in oldDataList)
 		{
-			this.Insert(newData);
-			this.Update(newData);
+			this.Insert(data);
+			this.Update(data);
 		}
 	}
 	#endregion
