@@ -10,7 +10,7 @@ public class AreaController : MonoBehaviour {
 
 	public GameObject temporary;
 	
-	GameObject _gameObject;
+	GameObject hiddenTile;
 	MainDBController dbController;
 	Keys[] keys;
 	int id;
@@ -80,20 +80,20 @@ public class AreaController : MonoBehaviour {
 
 		// Builds the {"keys":[...]} wrapper by hand because JsonUtility serializes single objects,
 		// not bare arrays; commas go between items only, and an empty array gives {"keys":[]}.
-		string keys = "{\"keys\":[";
+		string savedKeys = "{\"keys\":[";
 		for (int i = 0; i < _keys.Length; i++) {
 			
 			Keys item = _keys[i];
-			keys += JsonUtility.ToJson(item);
+			savedKeys += JsonUtility.ToJson(item);
 			
 			if (i + 1 < _keys.Length) {
-				keys += ",";
+				savedKeys += ",";
 			}
 
 		}
-		keys += "]}";
+		savedKeys += "]}";
 
-		_areaData.keys = keys;
+		_areaData.keys = savedKeys;
 
 		dbController.areaTable.Insert(_areaData);
 	}
@@ -121,20 +121,20 @@ public class AreaController : MonoBehaviour {
 		AreaData _areaData = new AreaData();
 		_areaData.id = id;
 
-		string keys = "{\"keys\":[";
+		string savedKeys = "{\"keys\":[";
 		for (int i = 0; i < _keys.Length; i++) {
 			
 			Keys item = _keys[i];
-			keys += JsonUtility.ToJson(item);
+			savedKeys += JsonUtility.ToJson(item);
 			
 			if (i + 1 < _keys.Length) {
-				keys += ",";
+				savedKeys += ",";
 			}
 
 		}
-		keys += "]}";
+		savedKeys += "]}";
 
-		_areaData.keys = keys;
+		_areaData.keys = savedKeys;
 
 		dbController.areaTable.UpdateKey(_areaData);
 	}
@@ -191,23 +191,23 @@ public class AreaController : MonoBehaviour {
 	/// </summary>
 	public void TemporaryPlace(string id) {
 
-		GameObject baseTile    = GameObject.Find("IsoWorld");
+		GameObject isoWorld    = GameObject.Find("IsoWorld");
 
-		foreach (Transform child in baseTile.transform) {
+		foreach (Transform child in isoWorld.transform) {
 			if (child.name.Split('_')[1] == "base") {
 				
 				float x = child.GetComponent<IsoTools.IsoObject>().position.x;
 				float y = child.GetComponent<IsoTools.IsoObject>().position.y;
 
-				_gameObject = child.gameObject;
-				_gameObject.SetActive(false);
+				hiddenTile = child.gameObject;
+				hiddenTile.SetActive(false);
 
 				GameObject prefab = (GameObject) Resources.Load("Prefabs/Structure/" + id);
 				temporary = Instantiate(prefab, new Vector3(0, 0, 0), Quaternion.identity);
 				temporary.name = id;
 				temporary.tag = "Temporary";
 				temporary.GetComponent<IsoTools.IsoObject>().position = new Vector3(x, y, 0);
-				temporary.transform.parent = baseTile.transform;
+				temporary.transform.parent = isoWorld.transform;
 
 				break;
 			}
@@ -215,7 +215,7 @@ public class AreaController : MonoBehaviour {
 	}
 
 	public void CancelTemporaryPlace() {
-		_gameObject.SetActive(true);
+		hiddenTile.SetActive(true);
 		Destroy(temporary.gameObject);
 	}
 
@@ -225,12 +225,12 @@ public class AreaController : MonoBehaviour {
 	/// </summary>
 	public void MoveTemporaryPlace(Vector3 position, GameObject gObject) {
 
-		_gameObject.SetActive(true);
+		hiddenTile.SetActive(true);
 
 		temporary.GetComponent<IsoTools.IsoObject>().position = position;
 
-		_gameObject = gObject;
-		_gameObject.SetActive(false);
+		hiddenTile = gObject;
+		hiddenTile.SetActive(false);
 	}
 
 	public void RotateTemporaryPlace() {
@@ -250,8 +250,8 @@ public class AreaController : MonoBehaviour {
 		gObject.transform.parent = GameObject.Find("IsoWorld").transform;
 
 		// The hidden tile is reactivated just before being destroyed.
-		_gameObject.SetActive(true);
-		Destroy(_gameObject.gameObject);
+		hiddenTile.SetActive(true);
+		Destroy(hiddenTile.gameObject);
 
 		Destroy(temporary.gameObject);
 

@@ -60,8 +60,8 @@ public class CameraController : MonoBehaviour {
 			// changes it by 1.
 			_camera.orthographicSize += (startPinch - nowPinch) / 50;
 
-			float min = (18);
-			float max = (48);
+			float min = 18;
+			float max = 48;
 			
 			_camera.orthographicSize = Mathf.Clamp(_camera.orthographicSize, min, max);
 
@@ -72,17 +72,17 @@ public class CameraController : MonoBehaviour {
 		}	
 	}
 
-	static Vector3 Positioning(Vector3 movement) {
+	static Vector3 Positioning(Vector3 position) {
 		
 		// The pan range widens as the view zooms in; at size 48 x stays within -30..30 and y is
 		// fixed at -21, and at size 18 a = 30 gives x within -41.28..41.28 and y within
 		// -50.28..8.28.
-		float a = 48 - (_camera.orthographicSize);
+		float a = 48 - _camera.orthographicSize;
 		float av_min = -21 - (a * 0.976f);
 		float av_max = -21 + (a * 0.976f);
 		float ah_min = -30 - (a * 0.376f);
 		float ah_max = 30 + (a * 0.376f);
 
-		return new Vector3( Mathf.Clamp(movement.x, ah_min, ah_max), Mathf.Clamp(movement.y, av_min , av_max), -10);
+		return new Vector3( Mathf.Clamp(position.x, ah_min, ah_max), Mathf.Clamp(position.y, av_min , av_max), -10);
 	}
 }

@@ -13,8 +13,7 @@ public class LockController : MonoBehaviour
     switch (type) {
     case "login":
     {
-      int userLogin = userData.login;
-      return userLogin < int.Parse(value);
+      return userData.login < int.Parse(value);
     }
       
     case "town":

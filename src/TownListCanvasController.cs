@@ -501,9 +501,9 @@ public class TownListCanvasController : MonoBehaviour
 
     private void ChangeTown(int id)
     {
-        int updatedId = DBController.GetInstance().areaTable.SelectFromCurrentArea().id;
+        int currentId = DBController.GetInstance().areaTable.SelectFromCurrentArea().id;
         // Choosing the current town changes nothing in the table.
-        if (updatedId == id)
+        if (currentId == id)
         {
             return;
         }
@@ -547,18 +547,18 @@ public class TownListCanvasController : MonoBehaviour
         {
             if (0 <= System.Array.IndexOf(town.buildings, key.code))
             {
-                Building cnavertStructure = repository.GetBuilding(key.code);
-                decTimeCoin += cnavertStructure.coin;
+                Building structure = repository.GetBuilding(key.code);
+                decTimeCoin += structure.coin;
             }
             else if (0 <= System.Array.IndexOf(town.decorations, key.code))
             {
-                Decorate cnavertStructure = repository.GetDecorate(key.code);
-                decTimeCoin += cnavertStructure.coin;
+                Decorate structure = repository.GetDecorate(key.code);
+                decTimeCoin += structure.coin;
             }
             else if (0 <= System.Array.IndexOf(town.special, key.code))
             {
-                Special cnavertStructure = repository.GetSpecial(key.code);
-                decTimeCoin += cnavertStructure.coin;
+                Special structure = repository.GetSpecial(key.code);
+                decTimeCoin += structure.coin;
             }
         }
 
