@@ -13,9 +13,9 @@ public class AndroidBackkeyController : MonoBehaviour
 	{
 		private AndroidBackkeyController _parent;
 
-		public PositiveButtonListner(AndroidBackkeyController d) : base("android.content.DialogInterface$OnClickListener")
+		public PositiveButtonListner(AndroidBackkeyController parent) : base("android.content.DialogInterface$OnClickListener")
 		{
-			this._parent = d;
+			this._parent = parent;
 		}
 
 		public void onClick(AndroidJavaObject obj, int value)
@@ -29,9 +29,9 @@ public class AndroidBackkeyController : MonoBehaviour
 	{
 		private AndroidBackkeyController _parent;
 
-		public NegativeButtonListner(AndroidBackkeyController d) : base("android.content.DialogInterface$OnClickListener")
+		public NegativeButtonListner(AndroidBackkeyController parent) : base("android.content.DialogInterface$OnClickListener")
 		{
-			this._parent = d;
+			this._parent = parent;
 		}
 
 		public void onClick(AndroidJavaObject obj, int value)
@@ -98,8 +98,8 @@ public class AndroidBackkeyController : MonoBehaviour
 			return;
 		}
 		this._isExitAlert = true;
-		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject activity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		activity.Call("runOnUiThread", new object[]
 		{
 			new AndroidJavaRunnable(delegate()

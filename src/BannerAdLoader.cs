@@ -133,7 +133,6 @@ public class BannerAdLoader : MonoBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		action();
-		yield break;
 	}
 
 	private GoogleMobileAds.Api.BannerView CreateBanner(BannerAdLoader.Type type)

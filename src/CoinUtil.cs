@@ -4,13 +4,13 @@ public static class CoinUtil
     public static string CalucUnit(double coin)
     {
         int baseNum = 1000;
-        int maxIndex = 0;
+        int unitIndex = 0;
         // Divides by 1000 until under 1000, e.g. 1234567 gives 1.23m; past the last unit it would
         // run out of the table.
-        while (coin / UnityEngine.Mathf.Pow(baseNum, maxIndex) >= baseNum)
+        while (coin / UnityEngine.Mathf.Pow(baseNum, unitIndex) >= baseNum)
         {
-            ++maxIndex;
+            ++unitIndex;
         }
-        return (coin / UnityEngine.Mathf.Pow(baseNum, maxIndex)).ToString("F2") + digitUnit[maxIndex];
+        return (coin / UnityEngine.Mathf.Pow(baseNum, unitIndex)).ToString("F2") + digitUnit[unitIndex];
     }
 }

@@ -5,5 +5,5 @@ using UnityEngine;
 
 public struct FoxSetting
 {
-	public static readonly int tuotrialLtvId = 10426;
+	public static readonly int tutorialLtvId = 10426;
 }

@@ -84,8 +84,7 @@ public class LoadingController : MonoBehaviour
     case Type.Tips:
       _tipsLoading.SetActive(true);
       
-      MasterDataRepository masterDataRepository = MasterDataRepository.GetInstance();
-      string[] tips = masterDataRepository.GetTipsList();
+      string[] tips = MasterDataRepository.GetInstance().GetTipsList();
       // Random.Range with int arguments excludes the upper bound, so index stays between 0 and
       // Length-1; the tips list must be non-empty.
       int index = Random.Range(0, tips.Length);
@@ -96,8 +95,7 @@ public class LoadingController : MonoBehaviour
     case Type.SmartPass:
       _smartPassLoading.SetActive(true);
       
-      MasterDataRepository masterDataRepo = MasterDataRepository.GetInstance();
-      string[] smartPassTips = masterDataRepo.GetTipsList();
+      string[] smartPassTips = MasterDataRepository.GetInstance().GetTipsList();
       index = Random.Range(0, smartPassTips.Length);
       string smartPassTip = smartPassTips[index];
       GameObject.Find("LoadingCanvas/SmartPassLoading/Tips/Text").GetComponent<Text>().text = smartPassTip;

@@ -58,10 +58,10 @@ public class TutorialCanvasController : MonoBehaviour
         previousButton = GameObject.Find("Canvas/Background/TutorialImage/HeaderPanel/Button");
 
         // コンテンツのサイズを設定
-        Text prefabText = GameObject.Find("ContractCanvas/ScrollView/Viewport/Content/Text").GetComponent<Text>();
+        Text contractText = GameObject.Find("ContractCanvas/ScrollView/Viewport/Content/Text").GetComponent<Text>();
         RectTransform content = GameObject.Find("ContractCanvas/ScrollView/Viewport/Content").GetComponent<RectTransform>();
         // Sizes the scroll content to the full text height so the whole contract can scroll.
-        content.sizeDelta = new Vector2(0, prefabText.preferredHeight);
+        content.sizeDelta = new Vector2(0, contractText.preferredHeight);
     }
 
     void Start()
@@ -173,7 +173,7 @@ public class TutorialCanvasController : MonoBehaviour
 
         // The tutorial completion is sent as an event through the F.O.X SDK before leaving the
         // scene.
-        FoxEvent ev = new FoxEvent("tutorial_comp", FoxSetting.tuotrialLtvId);
+        FoxEvent ev = new FoxEvent("tutorial_comp", FoxSetting.tutorialLtvId);
         Fox.trackEvent(ev);
         SceneManager.LoadScene("Main");
     }
