@@ -1,4 +1,4 @@
-// Job 25: the small library parts, driven as their callers use them.
+// The small library parts, driven as their callers use them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,11 +53,11 @@ namespace Tests
             Assert.Equal(new Vector3(1, 2, 3), child.transform.localPosition);
             ext.x = 5;
             Assert.Equal(new Vector3(5, 0, 0), parent.transform.localPosition);
-            var text = parent.AddComponent<LockController>();
-            Assert.Same(text, MonoBehaviourExtend.Get(child).FindInParents<LockController>());
+            var lockController = parent.AddComponent<LockController>();
+            Assert.Same(lockController, MonoBehaviourExtend.Get(child).FindInParents<LockController>());
             ext.SetLayer(8);
             Assert.Equal(8, child.layer);
-            MonoBehaviourExtend.DestroyGameObjectByComponent(text);
+            MonoBehaviourExtend.DestroyGameObjectByComponent(lockController);
             Assert.True(parent != null);
             Runtime.Step();
             Assert.True(parent == null && child == null);

@@ -1,5 +1,5 @@
 // The main screen's menu from the Player: its tabs, the mayor skill, building and completing a
-// town, the limited-time skills and the shop (jobs 6 to 11).
+// town, the limited-time skills and the shop.
 using System;
 using System.Linq;
 using Cyz;

@@ -1,5 +1,5 @@
 // The main screen from the Player: opening it, the town tap, time-coin income, camera mode, the
-// screenshot share, the walking characters and the ad strip (jobs 3, 4, 5, 12, 13, 18, 19), and
+// screenshot share, the walking characters and the ad strip, and
 // the rules of the time table they rest on.
 using System;
 using System.IO;

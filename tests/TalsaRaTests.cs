@@ -1,4 +1,4 @@
-// The TalsaRa library's jobs (21 to 24), driven directly on the stand-in engine: each test makes
+// The TalsaRa library, driven directly on the stand-in engine: each test makes
 // the library's objects, runs frames and reads back what they did.
 using System;
 using System.Collections.Generic;

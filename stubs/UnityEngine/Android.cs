@@ -37,7 +37,7 @@ namespace UnityEngine
                 {
                     case "setTitle": case "setMessage": case "setCancelable": state[methodName] = args[0]; return (T)(object)this;
                     case "setPositiveButton": case "setNegativeButton": state[methodName] = args; return (T)(object)this;
-                    case "create": return (T)(object)new AndroidJavaObject("android.app.AlertDialog") { }.With(state);
+                    case "create": return (T)(object)new AndroidJavaObject("android.app.AlertDialog").With(state);
                 }
             }
             if (className == "android.app.AlertDialog" && methodName == "show") { NativeDialog.Show(state); return default(T); }

@@ -97,7 +97,6 @@ namespace UnityEngine
         public static int width = 640;
         public static int height = 1136;
         public static float dpi = 320;
-        public static bool sleepTimeout_never;
         public static int sleepTimeout { get; set; }
     }
 

@@ -49,7 +49,7 @@ namespace UnityEngine.UI
         public TextAnchor alignment;
         public float lineSpacing = 1;
         /// <summary>Lines times the font's line height.</summary>
-        public float preferredHeight { get { return (text.Split('\n').Length) * fontSize * 1.2f * lineSpacing; } }
+        public float preferredHeight { get { return text.Split('\n').Length * fontSize * 1.2f * lineSpacing; } }
         public float preferredWidth { get { return text.Length * fontSize; } }
     }
     public class Image : MaskableGraphic
